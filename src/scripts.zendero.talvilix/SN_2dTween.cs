@@ -1,0 +1,5 @@
+using UnityEngine;
+[System.Serializable]
+public class SN_2dTween : MonoBehaviour
+{
+}
