@@ -55,4 +55,9 @@ public class Mivolor_Pickable : MonoBehaviour
 	{
 		return mySprite;
 	}
+	
+	public virtual void InitiateStar () {}
+	public virtual void KillStar () {}
+	public virtual void ResetIt () {}
+	public virtual void Main () {}
 }

@@ -1668,4 +1668,21 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		return v1 + (v2 - v1) * howMuch;
 	}
+
+	public virtual void NeedsOnlyOneClick(bool s) {}
+	public virtual void ColliderMultiply(float nx, float ny) {}
+	public virtual void Clickable(bool i) {}
+	public virtual void SetColliderZDepth(float thisZ) {}
+	public virtual void SetColliderZDepth() {}
+	public virtual bool IsClicked() { return false; }
+	public virtual void ButtonName(string s) { RenameSprite(s); }
+	public virtual void ClickButton() {}
+	public virtual void UnclickButton() {}
+	public virtual void ClickAnimation(int start, int end, float fps, int loopCycles) {}
+	public virtual void ButtonAnimation(int start, int end, float fps) {}
+	public virtual void UnclickAnimation(int start, int end, float fps, int loopCycles) {}
+	public virtual void ClickFrame(int start) {}
+	public virtual void UnclickFrame(int start) {}
+	public virtual int getSpace() { return 0; }
+	public virtual int getLineHeight() { return 0; }
 }

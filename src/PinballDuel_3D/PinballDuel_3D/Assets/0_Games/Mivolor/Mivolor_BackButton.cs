@@ -10,7 +10,7 @@ public class Mivolor_BackButton : MonoBehaviour {
 		other.transform.position = new Vector3(1000,1000,1000);
 		mySprite.ScaleFromTo(new Vector2(mySprite.myTransform.localScale.x,mySprite.myTransform.localScale.z),
 			new Vector2(mySprite.myTransform.localScale.x*0.7f, mySprite.myTransform.localScale.z*0.7f),
-			0.5f);
+			0.5f, false);
 		Mivolor_MainMenuAnim.instance.StartCoroutine_Auto(Mivolor_MainMenuAnim.instance.Back());
 		
 	}

@@ -1,0 +1,114 @@
+// The host: plays Unity's part for the game's scripts. It registers the scenes and prefabs, starts
+// the first scene and runs frames of 1/30 s, taking one typed command a line from standard input.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	const string Help = "commands: wait S | right | left | up | down | key NAME | click X Y | tap NAME | look | help | quit";
+
+	public static void Main(string[] args)
+	{
+		string scene = "Mivolor_Start";
+		PlayerPrefs.path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Mivolor", "prefs.txt");
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--screen") { string[] size = args[++i].Split('x'); Screen.width = int.Parse(size[0]); Screen.height = int.Parse(size[1]); }
+			else if (args[i] == "--prefs") PlayerPrefs.path = args[++i];
+			else scene = args[i];
+		}
+		Register();
+		EngineHost.Start(scene);
+		Console.WriteLine(Help);
+		string line;
+		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+			if (line.Trim() != "") Console.WriteLine(Command(line.Trim()));
+	}
+
+	public static void Register()
+	{
+		Application.platform = RuntimePlatform.OSXEditor;
+		Prefabs.Register();
+		EngineHost.RegisterScene("Mivolor_Start", BootScene.Start);
+		EngineHost.RegisterScene("Mivolor_Begin", () => BootScene.Begin(false));
+		EngineHost.RegisterScene("Mivolor_Begin_retina", () => BootScene.Begin(true));
+	}
+
+	// runs one command and answers what it did
+	public static string Command(string line)
+	{
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (w[0])
+		{
+			case "wait": EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "ok";
+			case "right": return Press(KeyCode.RightArrow);
+			case "left": return Press(KeyCode.LeftArrow);
+			case "up": return Press(KeyCode.UpArrow);
+			case "down": return Press(KeyCode.DownArrow);
+			case "key":
+				KeyCode key;
+				return Enum.TryParse(w[1], out key) ? Press(key) : "no such key: " + w[1];
+			case "click": return Click(new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0));
+			case "tap":
+				string name = string.Join(" ", w.Skip(1));
+				Collider target = Tappable().FirstOrDefault(c => c.name == name);
+				return target == null ? "nothing to tap named " + name : Click(Camera.main.WorldToScreenPoint(target.transform.position));
+			case "look": return Look();
+			case "help": return Help;
+			default: return "unknown command; " + Help;
+		}
+	}
+
+	static string Press(KeyCode key)
+	{
+		EngineHost.SetKey(key, true);
+		EngineHost.RunFrame();
+		EngineHost.SetKey(key, false);
+		return "ok";
+	}
+
+	static string Click(Vector3 at)
+	{
+		EngineHost.SetMouse(true, at);
+		EngineHost.RunFrame();
+		EngineHost.SetMouse(false, at);
+		EngineHost.RunFrame();
+		return string.Format(CultureInfo.InvariantCulture, "clicked {0:F0} {1:F0}", at.x, at.y);
+	}
+
+	// the buttons (layer 30) and the menu's covers (layer 12) that a click reaches
+	static Collider[] Tappable()
+	{
+		return ((Collider[])UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
+			.Where(c => c.enabled && (c.gameObject.layer == 30 || c.GetComponent(typeof(Mivolor_CoverScript)) != null)).ToArray();
+	}
+
+	static string Look()
+	{
+		Camera cam = Camera.main;
+		System.Text.StringBuilder s = new System.Text.StringBuilder("scene " + EngineHost.loadedLevel + "\n");
+		Func<Transform, string> at = t => { Vector3 p = cam == null ? t.position : cam.WorldToScreenPoint(t.position); return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y); };
+		foreach (SN_2dSprite sprite in (SN_2dSprite[])UnityEngine.Object.FindObjectsOfType(typeof(SN_2dSprite)))
+		{
+			if (sprite.renderer == null || !sprite.renderer.enabled) continue;
+			SN_2dSpriteFont letter = sprite as SN_2dSpriteFont;
+			if (letter == null) s.AppendLine("sprite " + sprite.name + " " + at(sprite.transform));
+			else if (letter.transform.parent == null || letter.transform.parent.GetComponent(typeof(SN_2dSpriteFont)) == null)
+				s.AppendLine("text \"" + Text(letter) + "\" " + at(letter.transform));
+		}
+		foreach (TextMesh text in (TextMesh[])UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+			s.AppendLine("text \"" + text.text + "\" " + at(text.transform));
+		foreach (Collider c in Tappable()) s.AppendLine("button " + c.name + " " + at(c.transform));
+		return s.ToString().TrimEnd();
+	}
+
+	// the letters of a text made by the sprite library hang under its first letter; read left to right
+	static string Text(SN_2dSpriteFont first)
+	{
+		return new string(first.GetComponentsInChildren(typeof(SN_2dSpriteFont)).Cast<SN_2dSpriteFont>()
+			.Where(l => l.renderer.enabled).OrderBy(l => l.transform.position.x).Select(l => (char)l.currentTile).ToArray());
+	}
+}
