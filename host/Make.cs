@@ -29,12 +29,17 @@ static class Make
 		return cam;
 	}
 
+	// the materials are assets shared by every scene, as in Unity's project
+	public static readonly System.Collections.Generic.Dictionary<string, Material> materials = new System.Collections.Generic.Dictionary<string, Material>();
+
 	// a material with a placeholder texture: the one under Resources where there is one, else a blank one of that name
 	public static Material Material(string texture, int width = 1024, int height = 1024)
 	{
+		Material m;
+		if (materials.TryGetValue(texture, out m)) return m;
 		Texture2D t = Resources.Load(texture, typeof(Texture2D)) as Texture2D ?? new Texture2D(width, height);
 		t.name = texture.Substring(texture.LastIndexOf('/') + 1);
-		return new Material { name = t.name, mainTexture = t };
+		return materials[texture] = new Material { name = t.name, mainTexture = t };
 	}
 
 	public static AnimationState Clip(GameObject go, string name, float length, params (float time, string method)[] events)

@@ -31,6 +31,7 @@ public static class Program
 	public static void Register()
 	{
 		Application.platform = RuntimePlatform.OSXEditor;
+		Make.materials.Clear();
 		Prefabs.Register();
 		EngineHost.RegisterScene("Mivolor_Start", BootScene.Start);
 		EngineHost.RegisterScene("Mivolor_Begin", () => BootScene.Begin(false));

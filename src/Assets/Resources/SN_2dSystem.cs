@@ -577,6 +577,14 @@ public class SN_2dEngine : MonoBehaviour {
 
 		if(shakingSpeed > 0 && shakingSpeed < 1)
 			shakingSpeed = 1 - shakingSpeed;
+
+		camTransform = cam.transform;
+		if(!cameraShaking) camPosition = camTransform.position;
+		cameraShaking = true;
+	}
+
+	public virtual void LateUpdate() {
+		if(cameraShaking) CameraShaking();
 	}
 	
 	//COMBINE CHILDEREN SPRITES
@@ -587,10 +595,10 @@ public class SN_2dEngine : MonoBehaviour {
 			
 			//add combine sprite components according to the needs
 			if(isAnimated) {
-				go.AddComponent("SN_CombineAnimSprites");
+				go.AddComponent("CombineMeshes");
 			}
 			else {
-				go.AddComponent("SN_CombineSprites");
+				go.AddComponent("CombineMeshes");
 			}
 		}
 	}
@@ -652,9 +660,9 @@ public class SN_2dEngine : MonoBehaviour {
 		}
 		
 		if(isAnimated) {
-			thisGO.AddComponent("SN_CombineAnimSprites");
+			thisGO.AddComponent("CombineMeshes");
 		} else {
-			thisGO.AddComponent("SN_CombineSprites");
+			thisGO.AddComponent("CombineMeshes");
 		}
 		
 	}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void BootSignsInThroughCrystalAndOpensTheMainMenu()
+	{
+		Play.Start();
+		Play.Do("wait 20");
+		Assert.Equal(new[] { "scene Mivolor_Start", "scene Mivolor_Begin", "crystal ActivateCrystalSetting MULTIPLAYER YES",
+			"crystal AuthenticateLocalPlayer: nobody is signed in", "scene Mivolor_MainMenu" }, Play.printed.GetRange(0, 5));
+		Assert.False(Mivolor_Client.instance.retina);
+		Assert.True(Mivolor_Client.instance.mac);
+	}
+
+	[Fact]
+	public void ARetinaScreenBootsThroughTheRetinaScene()
+	{
+		Play.Start(width: 960, height: 640);
+		Play.Do("wait 1");
+		Assert.Contains("scene Mivolor_Begin_retina", Play.printed);
+		Assert.True(Mivolor_Client.instance.retina);
+	}
+
+	[Fact]
+	public void TheClientIsKeptAcrossScenesAndSavesProgress()
+	{
+		Play.Start();
+		Play.Do("wait 1");
+		Mivolor_Client client = Mivolor_Client.instance;
+		client.SaveStatus("last_level_pack_1", "3");
+		Play.Do("wait 20");
+		Assert.Same(client, Mivolor_Client.instance);
+		Assert.Equal(3, PlayerPrefs.GetInt("last_level_pack_1"));
+	}
+}

@@ -1,0 +1,32 @@
+// Starts the game as `dotnet run --project host` does, with its PlayerPrefs in a file of the test's
+// own, and keeps what the host prints.
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	public static readonly List<string> printed = new List<string>();
+
+	public static void Start(string scene = "Mivolor_Start", int width = 480, int height = 320, string prefs = null)
+	{
+		EngineHost.Reset();
+		Screen.width = width;
+		Screen.height = height;
+		PlayerPrefs.path = prefs ?? Path.Combine(Path.GetTempPath(), "mivolor-test-" + Path.GetRandomFileName());
+		printed.Clear();
+		EngineHost.Log = printed.Add;
+		Program.Register();
+		EngineHost.Start(scene);
+	}
+
+	public static string Do(params string[] commands)
+	{
+		string answer = "";
+		foreach (string c in commands) answer = Program.Command(c);
+		return answer;
+	}
+}
