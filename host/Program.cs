@@ -36,6 +36,15 @@ public static class Program
 		EngineHost.RegisterScene("Mivolor_Start", BootScene.Start);
 		EngineHost.RegisterScene("Mivolor_Begin", () => BootScene.Begin(false));
 		EngineHost.RegisterScene("Mivolor_Begin_retina", () => BootScene.Begin(true));
+		EngineHost.RegisterScene("SN_2dAtlasPlayer", ToolScenes.AtlasPlayer);
+		EngineHost.RegisterScene("SN_SwitchToRetina", ToolScenes.SwitchToRetina);
+		EngineHost.RegisterScene("Mivolor_Game", GameScene.Build);
+		EngineHost.RegisterPrefab("TwinsRate", GameScene.TwinsRate);
+		EngineHost.RegisterPrefab("Twopical", () => GameScene.World("Twopical", 0));
+		EngineHost.RegisterPrefab("Twacula", () => GameScene.World("Twacula", 0));
+		EngineHost.RegisterPrefab("Twactory", () => GameScene.World("Twactory", 0.5f));
+		EngineHost.RegisterScene("Mivolor_MainMenu", MainMenuScene.Build);
+		EngineHost.RegisterScene("Mivolor_Credits", CreditsScene.Build);
 	}
 
 	// runs one command and answers what it did
@@ -96,7 +105,7 @@ public static class Program
 		{
 			if (sprite.renderer == null || !sprite.renderer.enabled) continue;
 			SN_2dSpriteFont letter = sprite as SN_2dSpriteFont;
-			if (letter == null) s.AppendLine("sprite " + sprite.name + " " + at(sprite.transform));
+			if (letter == null) s.AppendLine("sprite " + sprite.name + " " + at(sprite.transform) + " frame " + sprite.currentTile);
 			else if (letter.transform.parent == null || letter.transform.parent.GetComponent(typeof(SN_2dSpriteFont)) == null)
 				s.AppendLine("text \"" + Text(letter) + "\" " + at(letter.transform));
 		}
