@@ -58,6 +58,18 @@ static class Make
 		return clips;
 	}
 
+	// a sprite of the library standing in a scene (the SN_Sprite prefab), width x height on the screen
+	public static SN_2dSprite Sprite(string name, Transform parent, Vector3 position, float width, float height, Material material)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SN_Sprite", typeof(GameObject)));
+		go.name = name;
+		go.transform.parent = parent;
+		go.transform.position = position;
+		go.transform.localScale = new Vector3(width, 1, height);
+		go.renderer.sharedMaterial = material;
+		return go.GetComponent<SN_2dSprite>();
+	}
+
 	// a flat box collider of the given size, on a child of its own, as the scenes' buttons have them
 	public static BoxCollider Collider(string name, Transform parent, Vector3 position, Vector3 size, int layer)
 	{

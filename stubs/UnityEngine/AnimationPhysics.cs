@@ -82,7 +82,6 @@ namespace UnityEngine
 		void Begin(AnimationState s)
 		{
 			s.playing = true;
-			if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) s.time = s.speed >= 0 ? 0 : s.length;
 			if (s.time == 0 && s.speed >= 0) Fire(s, -1, 0);
 		}
 
