@@ -115,10 +115,10 @@ public static class Program
 		return s.ToString().TrimEnd();
 	}
 
-	// the letters of a text made by the sprite library hang under its first letter; read left to right
+	// the letters of a text made by the sprite library hang under its first letter; read line by line, left to right
 	static string Text(SN_2dSpriteFont first)
 	{
 		return new string(first.GetComponentsInChildren(typeof(SN_2dSpriteFont)).Cast<SN_2dSpriteFont>()
-			.Where(l => l.renderer.enabled).OrderBy(l => l.transform.position.x).Select(l => (char)l.currentTile).ToArray());
+			.Where(l => l.renderer.enabled).OrderBy(l => -l.transform.position.y).ThenBy(l => l.transform.position.x).Select(l => (char)l.currentTile).ToArray());
 	}
 }

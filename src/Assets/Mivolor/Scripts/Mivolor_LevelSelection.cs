@@ -53,6 +53,7 @@ public class Mivolor_LevelSelection : MonoBehaviour {
 		for (counter = 0; counter < 15; counter++) {
 			int level = page * 15 + counter + 1;
 			slotOpen[counter] = level <= client.numberOfLevels && (level == 1 || level <= lastLevel);
+			slotColliders[counter].gameObject.active = level <= client.numberOfLevels;
 			if (level > client.numberOfLevels) {
 				slots[counter].Hide2D();
 				texts[counter].ChangeText("");

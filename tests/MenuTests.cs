@@ -1,0 +1,105 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The main menu, world and level selection and credits, reached from the boot as a user reaches them.
+public class MenuTests
+{
+	static string prefs;
+
+	static void Menu(params (string key, int value)[] saved)
+	{
+		prefs = Path.Combine(Path.GetTempPath(), "mivolor-menu-" + Path.GetRandomFileName());
+		File.WriteAllLines(prefs, System.Array.ConvertAll(saved, s => s.key + "\t" + s.value));
+		Play.Start(prefs: prefs);
+		Play.Do("wait 40");
+	}
+
+	[Fact]
+	public void PlayShowsTheWorldsAndAnOpenLevelStartsTheGame()
+	{
+		Menu();
+		Play.Do("tap ButtonCollider", "wait 10", "tap World1", "wait 8");
+		string shown = Play.Do("look");
+		Assert.Contains("text \"0/18*\"", shown);
+		Assert.Contains("text \"1\"", shown);
+		Assert.DoesNotContain("button Level7", shown);
+
+		Play.Do("tap Level2", "wait 2");
+		Assert.DoesNotContain("scene Mivolor_Game", Play.printed);
+		Play.Do("tap Level1", "wait 2");
+		Assert.Contains("scene Mivolor_Game", Play.printed);
+		Assert.Equal(1, Mivolor_Client.instance.levelOpen);
+		Assert.Equal(1, Mivolor_Client.instance.currentTheme);
+	}
+
+	[Fact]
+	public void LevelsShowTheirSavedStarsAndOpenUpToTheLastLevelReached()
+	{
+		Menu(("last_level_pack_1", 3), ("1_stars_level_1", 3), ("1_stars_level_2", 1), ("1_stars_theme_1", 4));
+		Play.Do("tap ButtonCollider", "wait 10", "tap World1", "wait 8");
+		string shown = Play.Do("look");
+		Assert.Contains("text \"4/18*\"", shown);
+		Assert.Contains("text \"1***\"", shown);
+		Assert.Contains("text \"2*\"", shown);
+		Assert.Contains("text \"3\"", shown);
+		Play.Do("tap Level4", "wait 2");
+		Assert.DoesNotContain("scene Mivolor_Game", Play.printed);
+		Play.Do("tap Level3", "wait 2");
+		Assert.Equal(3, Mivolor_Client.instance.levelOpen);
+	}
+
+	[Fact]
+	public void AWorldIsLockedUntilEnoughStarsAndTheFourthCoverOpensTheStore()
+	{
+		Menu();
+		Play.Do("tap ButtonCollider", "wait 10", "tap World2", "wait 8");
+		Assert.DoesNotContain("text \"0/18*\"", Play.Do("look"));
+		for (int i = 0; i < 120; i++) Play.Do("left");
+		Play.Do("wait 3", "tap World1", "wait 1");
+		Assert.Contains("open http://store.example/app/id0000000", Play.printed);
+
+		Menu(("1_stars_theme_1", 18));
+		Play.Do("tap ButtonCollider", "wait 10", "tap World2", "wait 8");
+		Assert.Equal(2, Mivolor_Client.instance.currentTheme);
+		string shown = Play.Do("look");
+		Assert.Contains("text \"0/18*\"", shown);
+		Assert.DoesNotContain("text \"18*\"", shown);
+	}
+
+	[Fact]
+	public void TheSwitchesAreKeptAcrossRestarts()
+	{
+		Menu();
+		Assert.Contains("sound MenuTheme", Play.printed);
+		Play.Do("tap Music", "wait 1", "tap Sound", "wait 1");
+		Assert.False(Mivolor_Client.instance.music);
+		Assert.False(Mivolor_Client.instance.sfx);
+
+		Play.Start(prefs: prefs);
+		Play.Do("wait 40");
+		Assert.DoesNotContain("sound MenuTheme", Play.printed);
+		Assert.False(Mivolor_Client.instance.music);
+	}
+
+	[Fact]
+	public void ScoresOpenTheCreditsAndBackReturnsToTheMenu()
+	{
+		Menu();
+		Play.Do("tap Scores", "wait 3");
+		Assert.Contains("scene Mivolor_Credits", Play.printed);
+		Play.Do("tap Facebook", "wait 1");
+		Assert.Contains(Play.printed, line => line.StartsWith("open http"));
+		Play.Do("tap Back", "wait 3");
+		Assert.Equal("scene Mivolor_MainMenu", Play.printed.FindLast(line => line.StartsWith("scene")));
+	}
+
+	[Fact]
+	public void TheStarTotalAddsEachWorldsSavedStars()
+	{
+		Menu(("1_stars_theme_1", 7), ("2_stars_theme_2", 5), ("3_stars_theme_3", 2));
+		Assert.Equal(14, Mivolor_Client.instance.CalculateTotalStars());
+		Assert.Equal(12, Mivolor_Client.instance.CalculateTotalStars(2));
+		Assert.Contains("text \"14*\"", Play.Do("look"));
+	}
+}
