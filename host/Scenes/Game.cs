@@ -32,7 +32,7 @@ public static class GameScene
 		for (int i = 0; i < names.Length; i++)
 		{
 			holding[i] = Make.Object<MeshRenderer>(names[i], holders.transform);
-			holding[i].sharedMaterial = new Material { name = names[i] };
+			holding[i].sharedMaterial = Make.Material(names[i]);
 			if (i < 5) atlases[i] = holding[i].sharedMaterial;
 		}
 		holders.AddComponent<SN_2dSelectGFX>().materialHolders = new[] { holding[0], holding[2], holding[3], holding[4], holding[5] };
@@ -103,6 +103,10 @@ public static class GameScene
 		Make.Clip(builder.ready, "Readyyy", 1.5f);
 		builder.starParticles = new ParticleEmitter[3];
 		for (int i = 0; i < 3; i++) builder.starParticles[i] = Make.Object<ParticleEmitter>("StarParticles" + (i + 1));
+
+		twins.levelBuilder = builder;
+		twins.spritesFolder = builder.spritesFolder;
+		twins.collidersFolder = builder.collidersFolder;
 
 		Mivolor_GameGod god = Make.Object<Mivolor_GameGod>("Mivolor_GameGod");
 		undo.gameGod = god;

@@ -271,7 +271,6 @@ public class Mivolor_Undo : MonoBehaviour
 					}
 				}
 			}
-			this.twinController.moves = this.twinController.moves - 1;
 			this.twinController.twinsCanMove = false;
 			this.twinController.shouldUpdate = false;
 			this.shouldUndo = true;

@@ -298,7 +298,7 @@ public class Mivolor_LevelClear : MonoBehaviour
 		}
 		if ( timeBonus > 0 && !PlayerPrefs.HasKey ( "TimeBonusOn_" + myClient.currentTheme + "_" + myClient.levelOpen ) )
 		{
-			PlayerPrefs.SetInt ( "TimeBonusOn__" + myClient.currentTheme + "_" + myClient.levelOpen , timeBonus );
+			PlayerPrefs.SetInt ( "TimeBonusOn_" + myClient.currentTheme + "_" + myClient.levelOpen , timeBonus );
 			wasTimeBonus = true;
 		}
 		if ( newScore )
