@@ -23,6 +23,18 @@ static class Play
 		EngineHost.Start(scene);
 	}
 
+	// a level of a world, entered as level selection enters it (the client's InGame), once the twins can move
+	public static Mivolor_Client Level(int theme, int level, string prefs = null)
+	{
+		Start("Mivolor_Begin", prefs: prefs);
+		Mivolor_Client client = Mivolor_Client.instance;
+		client.currentTheme = theme;
+		client.levelOpen = level;
+		client.InGame();
+		Do("wait 17");
+		return client;
+	}
+
 	public static string Do(params string[] commands)
 	{
 		string answer = "";
