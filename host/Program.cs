@@ -45,6 +45,7 @@ public static class Program
 		EngineHost.RegisterPrefab("Twactory", () => GameScene.World("Twactory", 0.5f));
 		EngineHost.RegisterScene("Mivolor_MainMenu", MainMenuScene.Build);
 		EngineHost.RegisterScene("Mivolor_Credits", CreditsScene.Build);
+		EngineHost.RegisterScene("Mivolor_Tutorial", TutorialScene.Build);
 	}
 
 	// runs one command and answers what it did

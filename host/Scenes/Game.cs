@@ -24,27 +24,7 @@ public static class GameScene
 
 		Transform hud = Make.Camera().transform;
 
-		// the atlases: textures from GFX/ by SN_2dSelectGFX, the tiles' from GFX/ThemeAtlas/ by the world's theme
-		GameObject holders = Make.Object("Atlases");
-		Material[] atlases = new Material[5];
-		Renderer[] holding = new Renderer[6];
-		string[] names = { "GameAtlas", "Tiles", "HUD", "Pickables", "Ghost", "Font0" };
-		for (int i = 0; i < names.Length; i++)
-		{
-			holding[i] = Make.Object<MeshRenderer>(names[i], holders.transform);
-			holding[i].sharedMaterial = Make.Material(names[i]);
-			if (i < 5) atlases[i] = holding[i].sharedMaterial;
-		}
-		holders.AddComponent<SN_2dSelectGFX>().materialHolders = new[] { holding[0], holding[2], holding[3], holding[4], holding[5] };
-		Mivolor_ThemeAtlas theme = holding[1].gameObject.AddComponent<Mivolor_ThemeAtlas>();
-		theme.materialHolder = holding[1];
-
-		SN_2dEngine engine = Make.Object<SN_2dEngine>("SN_2dEngine");
-		engine.themeAtlas = new[] { theme };
-		engine.myAtlases = atlases;
-		engine.myFonts = new[] { holding[5].sharedMaterial };
-		engine.audioClips = Make.Sounds(20);
-		Make.Object<SN_2dAudio>("SN_2dAudio");
+		Material[] atlases = Engine();
 
 		Mivolor_DarkLayer dark = Make.Object<Mivolor_DarkLayer>("Mivolor_DarkLayer", hud);
 		dark.myGo = Make.Object("DarkLayer", dark.transform);
@@ -62,13 +42,7 @@ public static class GameScene
 		tutorial.transform.position = new Vector3(2000, 0, 0);
 		Make.Sprite("TutorialPanel", tutorial.transform, new Vector3(2000, 0, 10), 150, 200, atlases[2]);
 
-		Mivolor_TwinController twins = Make.Object<Mivolor_TwinController>("Mivolor_TwinController");
-		twins.iceLayer = 1 << 8 | 1 << 9 | 1 << 12 | 1 << 13;
-		twins.fireLayer = 1 << 8 | 1 << 10 | 1 << 12 | 1 << 13;
-		twins.twinSpeed = 0.5f;
-		twins.fireParticles1 = Make.Object<ParticleEmitter>("FireParticles1");
-		twins.fireParticles2 = Make.Object<ParticleEmitter>("FireParticles2");
-		twins.iceParticles = Make.Object<ParticleEmitter>("IceParticles");
+		Mivolor_TwinController twins = Twins();
 		twins.loading = Make.Sprite("Loading", hud, new Vector3(190, -140, -5), 80, 20, atlases[2]).gameObject;
 		twins.loading.renderer.enabled = false;
 		Make.Clip(twins.loading, "loading", 1).wrapMode = WrapMode.Loop;
@@ -92,29 +66,12 @@ public static class GameScene
 		twins.starlessLevel1 = Shape("StarlessLevel1", hud, new Vector3(0, 100, -3), atlases[2]);
 		twins.starlessLevel1.enabled = false;
 
-		// the board: tiles under the sprites' folder, colliders beside it (ChangeLevel remakes both there)
-		Mivolor_LevelBuilder builder = Make.Object<Mivolor_LevelBuilder>("Mivolor_LevelBuilder");
-		GameObject board = Make.Object("Board");
-		builder.spritesFolder = Make.Object("Sprites", board.transform).transform;
-		builder.tilesFolder = Make.Object("Tiles", builder.spritesFolder).transform;
-		builder.collidersFolder = Make.Object("Colliders", board.transform).transform;
-		builder.movableObjects = 1 << 9 | 1 << 10 | 1 << 12;
-		builder.ready = Make.Object("Ready", hud);
-		Make.Clip(builder.ready, "Readyyy", 1.5f);
-		builder.starParticles = new ParticleEmitter[3];
-		for (int i = 0; i < 3; i++) builder.starParticles[i] = Make.Object<ParticleEmitter>("StarParticles" + (i + 1));
-
-		twins.levelBuilder = builder;
-		twins.spritesFolder = builder.spritesFolder;
-		twins.collidersFolder = builder.collidersFolder;
+		Mivolor_LevelBuilder builder = Board(twins, hud);
 
 		Mivolor_GameGod god = Make.Object<Mivolor_GameGod>("Mivolor_GameGod");
 		undo.gameGod = god;
 		god.levelBuilder = builder;
-		SphereCollider finger = Make.Object<SphereCollider>("FingerCollider");
-		finger.isTrigger = true;
-		finger.transform.position = new Vector3(1000, 1000, 0);
-		god.fingerCollider = finger.transform;
+		god.fingerCollider = Finger();
 
 		god.pauseAnim = Make.Object("PauseMenu", hud);
 		god.pauseMenu = god.pauseAnim.transform;
@@ -155,6 +112,74 @@ public static class GameScene
 		// saved hidden in the scene
 		twins.undoPauseAnim.SetActiveRecursively(false);
 		god.ratepopup.SetActiveRecursively(false);
+	}
+
+	// the sprite engine and the sound pool; the atlases: textures from GFX/ by SN_2dSelectGFX, the tiles' from GFX/ThemeAtlas/ by the world's theme
+	internal static Material[] Engine()
+	{
+		GameObject holders = Make.Object("Atlases");
+		Material[] atlases = new Material[5];
+		Renderer[] holding = new Renderer[6];
+		string[] names = { "GameAtlas", "Tiles", "HUD", "Pickables", "Ghost", "Font0" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			holding[i] = Make.Object<MeshRenderer>(names[i], holders.transform);
+			holding[i].sharedMaterial = Make.Material(names[i]);
+			if (i < 5) atlases[i] = holding[i].sharedMaterial;
+		}
+		holders.AddComponent<SN_2dSelectGFX>().materialHolders = new[] { holding[0], holding[2], holding[3], holding[4], holding[5] };
+		Mivolor_ThemeAtlas theme = holding[1].gameObject.AddComponent<Mivolor_ThemeAtlas>();
+		theme.materialHolder = holding[1];
+
+		SN_2dEngine engine = Make.Object<SN_2dEngine>("SN_2dEngine");
+		engine.themeAtlas = new[] { theme };
+		engine.myAtlases = atlases;
+		engine.myFonts = new[] { holding[5].sharedMaterial };
+		engine.audioClips = Make.Sounds(20);
+		Make.Object<SN_2dAudio>("SN_2dAudio");
+		return atlases;
+	}
+
+	// the twins' controller with what both board scenes give it
+	internal static Mivolor_TwinController Twins()
+	{
+		Mivolor_TwinController twins = Make.Object<Mivolor_TwinController>("Mivolor_TwinController");
+		twins.iceLayer = 1 << 8 | 1 << 9 | 1 << 12 | 1 << 13;
+		twins.fireLayer = 1 << 8 | 1 << 10 | 1 << 12 | 1 << 13;
+		twins.twinSpeed = 0.5f;
+		twins.fireParticles1 = Make.Object<ParticleEmitter>("FireParticles1");
+		twins.fireParticles2 = Make.Object<ParticleEmitter>("FireParticles2");
+		twins.iceParticles = Make.Object<ParticleEmitter>("IceParticles");
+		return twins;
+	}
+
+	// the board: tiles under the sprites' folder, colliders beside it (ChangeLevel remakes both there)
+	internal static Mivolor_LevelBuilder Board(Mivolor_TwinController twins, Transform hud)
+	{
+		Mivolor_LevelBuilder builder = Make.Object<Mivolor_LevelBuilder>("Mivolor_LevelBuilder");
+		GameObject board = Make.Object("Board");
+		builder.spritesFolder = Make.Object("Sprites", board.transform).transform;
+		builder.tilesFolder = Make.Object("Tiles", builder.spritesFolder).transform;
+		builder.collidersFolder = Make.Object("Colliders", board.transform).transform;
+		builder.movableObjects = 1 << 9 | 1 << 10 | 1 << 12;
+		builder.ready = Make.Object("Ready", hud);
+		Make.Clip(builder.ready, "Readyyy", 1.5f);
+		builder.starParticles = new ParticleEmitter[3];
+		for (int i = 0; i < 3; i++) builder.starParticles[i] = Make.Object<ParticleEmitter>("StarParticles" + (i + 1));
+
+		twins.levelBuilder = builder;
+		twins.spritesFolder = builder.spritesFolder;
+		twins.collidersFolder = builder.collidersFolder;
+		return builder;
+	}
+
+	// the finger collider that a click puts on the button it hits
+	internal static Transform Finger()
+	{
+		SphereCollider finger = Make.Object<SphereCollider>("FingerCollider");
+		finger.isTrigger = true;
+		finger.transform.position = new Vector3(1000, 1000, 0);
+		return finger.transform;
 	}
 
 	// the level-clear screen: its clip's events count the score up and show the stars in turn

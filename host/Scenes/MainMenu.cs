@@ -76,6 +76,12 @@ public static class MainMenuScene
 		menu.backBut = back.gameObject;
 		menu.backHolder = back.transform;
 
+		// the testing-grounds button, hidden in the top-right corner: the finger collider entering it opens the tutorial
+		BoxCollider testing = Make.Collider("TestingGrounds", null, new Vector3(215, 135, 0), new Vector3(40, 40, 10), 30);
+		mivolor_hidden hidden = testing.gameObject.AddComponent<mivolor_hidden>();
+		hidden.myCollider = testing;
+		hidden.testWorld = true;
+
 		// the level selection: a page of slots around (0, 40), the arrow to the next page on the right
 		GameObject levels = Make.Object("LevelSelection");
 		levels.transform.position = new Vector3(0, 40, 0);
