@@ -17,15 +17,20 @@ static class Prefabs
 	{
 		GameObject go = Make.Object(name);
 		go.transform.localEulerAngles = new Vector3(90, 90, 270);
-		go.AddComponent<MeshFilter>().sharedMesh = new Mesh
+		go.AddComponent<MeshFilter>().sharedMesh = Quad();
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent(script);
+		return go;
+	}
+
+	public static Mesh Quad()
+	{
+		return new Mesh
 		{
 			vertices = new[] { new Vector3(-0.5f, 0, -0.5f), new Vector3(0.5f, 0, -0.5f), new Vector3(0.5f, 0, 0.5f), new Vector3(-0.5f, 0, 0.5f) },
 			uv = new Vector2[4],
 			triangles = new[] { 0, 1, 2, 0, 2, 3 },
 		};
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent(script);
-		return go;
 	}
 
 	static GameObject SpriteButton()

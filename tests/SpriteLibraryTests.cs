@@ -95,4 +95,28 @@ public class SpriteLibraryTests
 		Assert.False(a.gameObject.active);
 		Assert.False(b.gameObject.active);
 	}
+
+	[Fact]
+	public void TheAtlasPlayerStepsThroughTheFramesASecondApart()
+	{
+		Play.Start("SN_2dAtlasPlayer");
+		Play.Do("wait 1.2", "right");
+		Assert.Contains("frame 1", Play.Do("look"));
+		Play.Do("right", "left");
+		Assert.Contains("frame 1", Play.Do("look"));
+		Play.Do("wait 1.1", "left");
+		Assert.Contains("frame 0", Play.Do("look"));
+	}
+
+	[Fact]
+	public void TheRetinaStartPutsTheRetinaTexturesOnTheGameMaterials()
+	{
+		Play.Start("SN_SwitchToRetina");
+		SN_SwitchToRetina retina = (SN_SwitchToRetina)Object.FindObjectsOfType(typeof(SN_SwitchToRetina))[0];
+		Assert.Same(Resources.Load("GFX/Retina/GameAtlas", typeof(Texture2D)), retina.gameMaterials[0].mainTexture);
+		Assert.Equal("GameAtlas", retina.gameMaterials[0].name);
+		Play.Do("wait 1");
+		Assert.Contains("scene Mivolor_Begin_retina", Play.printed);
+		Assert.True(Mivolor_Client.instance.retina);
+	}
 }

@@ -165,7 +165,15 @@ public static class GameScene
 		builder.ready = Make.Object("Ready", hud);
 		Make.Clip(builder.ready, "Readyyy", 1.5f);
 		builder.starParticles = new ParticleEmitter[3];
-		for (int i = 0; i < 3; i++) builder.starParticles[i] = Make.Object<ParticleEmitter>("StarParticles" + (i + 1));
+		for (int i = 0; i < 3; i++)
+		{
+			// each shows the star's frame of the pickables atlas
+			builder.starParticles[i] = Make.Object<ParticleEmitter>("StarParticles" + (i + 1));
+			builder.starParticles[i].gameObject.AddComponent<MeshRenderer>().sharedMaterial = Make.Material("Pickables");
+			SN_ParticlesUV uv = builder.starParticles[i].gameObject.AddComponent<SN_ParticlesUV>();
+			uv.offsetUV = new Vector2(0, 96);
+			uv.scaleUV = new Vector2(32, 32);
+		}
 
 		twins.levelBuilder = builder;
 		twins.spritesFolder = builder.spritesFolder;
@@ -262,6 +270,17 @@ public static class GameScene
 		world.thisRenderer = Make.Object<MeshRenderer>("Background", go.transform);
 		world.thisRenderer.transform.localPosition = new Vector3(0, 0, 150);
 		world.thisRenderer.sharedMaterial = Make.Material(name);
+		// its still parts, made one mesh by CombineMeshes when the background starts
+		GameObject still = Make.Object("StillParts", go.transform);
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject part = Make.Object("Part" + i, still.transform);
+			part.transform.localPosition = new Vector3(i * 240 - 120, -120, 140);
+			part.transform.localScale = new Vector3(200, 1, 80);
+			part.AddComponent<MeshFilter>().sharedMesh = Prefabs.Quad();
+			part.AddComponent<MeshRenderer>().sharedMaterial = world.thisRenderer.sharedMaterial;
+		}
+		still.AddComponent<CombineMeshes>();
 		world.animationGO = Make.Object("Animation", go.transform);
 		Make.Clip(world.animationGO, name.ToLower(), 20).wrapMode = WrapMode.Loop;
 		if (speed != 0)

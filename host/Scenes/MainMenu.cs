@@ -14,6 +14,8 @@ public static class MainMenuScene
 		engine.themeAtlas = new Mivolor_ThemeAtlas[0];
 		engine.myAtlases = new[] { atlas };
 		engine.myFonts = new[] { Make.Material("GFX/Font0") };
+		// the game's atlases let go of their textures in the menu; the game scene puts them back
+		Make.Object<SN_CleanMaterials>("SN_CleanMaterials").myMaterials = new[] { Make.Material("GameAtlas"), Make.Material("HUD"), Make.Material("Pickables"), Make.Material("Ghost") };
 
 		SphereCollider finger = Make.Object<SphereCollider>("FingerCollider");
 		finger.isTrigger = true;

@@ -11,7 +11,7 @@ public static class ToolScenes
 		Make.Camera().gameObject.AddComponent<SN_2dCamera>();
 		SN_2dEngine engine = Make.Object<SN_2dEngine>("SN_2dEngine");
 		engine.themeAtlas = new Mivolor_ThemeAtlas[0];
-		engine.myAtlases = new[] { Make.Material("GFX/GameAtlas") };
+		engine.myAtlases = new[] { Make.Material("GameAtlas") };
 		engine.myFonts = new Material[0];
 		Make.Object<SN_2dAtlasPlayer>("SN_2dAtlasPlayer");
 	}
@@ -19,7 +19,7 @@ public static class ToolScenes
 	public static void SwitchToRetina()
 	{
 		SN_SwitchToRetina retina = Make.Object<SN_SwitchToRetina>("SN_SwitchToRetina");
-		retina.gameMaterials = System.Array.ConvertAll(gameTextures, t => Make.Material("GFX/" + t));
+		retina.gameMaterials = System.Array.ConvertAll(gameTextures, t => Make.Material(t));
 		retina.retinaTextures = System.Array.ConvertAll(gameTextures, t => Make.Material("GFX/Retina/" + t));
 	}
 }
