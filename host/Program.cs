@@ -104,7 +104,7 @@ public static class Program
 		Func<Transform, string> at = t => { Vector3 p = cam == null ? t.position : cam.WorldToScreenPoint(t.position); return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y); };
 		foreach (SN_2dSprite sprite in (SN_2dSprite[])UnityEngine.Object.FindObjectsOfType(typeof(SN_2dSprite)))
 		{
-			if (sprite.renderer == null || !sprite.renderer.enabled) continue;
+			if (sprite.renderer == null || !sprite.renderer.enabled || sprite.transform.lossyScale.x == 0 || sprite.transform.lossyScale.z == 0) continue;
 			SN_2dSpriteFont letter = sprite as SN_2dSpriteFont;
 			if (letter == null) s.AppendLine("sprite " + sprite.name + " " + at(sprite.transform) + " frame " + sprite.currentTile);
 			else if (letter.transform.parent == null || letter.transform.parent.GetComponent(typeof(SN_2dSpriteFont)) == null)
