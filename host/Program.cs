@@ -102,9 +102,10 @@ public static class Program
 		Camera cam = Camera.main;
 		System.Text.StringBuilder s = new System.Text.StringBuilder("scene " + EngineHost.loadedLevel + "\n");
 		Func<Transform, string> at = t => { Vector3 p = cam == null ? t.position : cam.WorldToScreenPoint(t.position); return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y); };
+		// a sprite scaled to nothing is not shown; a scale its parents' clips would give is not known here
 		foreach (SN_2dSprite sprite in (SN_2dSprite[])UnityEngine.Object.FindObjectsOfType(typeof(SN_2dSprite)))
 		{
-			if (sprite.renderer == null || !sprite.renderer.enabled || sprite.transform.lossyScale.x == 0 || sprite.transform.lossyScale.z == 0) continue;
+			if (sprite.renderer == null || !sprite.renderer.enabled || sprite.transform.localScale.x == 0 || sprite.transform.localScale.z == 0) continue;
 			SN_2dSpriteFont letter = sprite as SN_2dSpriteFont;
 			if (letter == null) s.AppendLine("sprite " + sprite.name + " " + at(sprite.transform) + " frame " + sprite.currentTile);
 			else if (letter.transform.parent == null || letter.transform.parent.GetComponent(typeof(SN_2dSpriteFont)) == null)
