@@ -133,12 +133,13 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Vector3 center;
 
-		internal virtual Vector3 Min { get { return transform.position; } }
-		internal virtual Vector3 Max { get { return transform.position; } }
+		// the world box it fills: its least and its greatest corner
+		internal virtual Vector3[] Bounds { get { return new[] { transform.position, transform.position }; } }
 
-		internal bool Overlaps(Collider o)
+		// two world boxes, each given as its least and greatest corner
+		internal static bool Overlap(Vector3[] one, Vector3[] other)
 		{
-			Vector3 a = Min, b = Max, c = o.Min, d = o.Max;
+			Vector3 a = one[0], b = one[1], c = other[0], d = other[1];
 			return a.x <= d.x && c.x <= b.x && a.y <= d.y && c.y <= b.y && a.z <= d.z && c.z <= b.z;
 		}
 
@@ -161,8 +162,14 @@ namespace UnityEngine
 					yield return transform.TransformPoint(center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2) - 0.5f)));
 			}
 		}
-		internal override Vector3 Min { get { List<Vector3> c = Corners.ToList(); return new Vector3(c.Min(p => p.x), c.Min(p => p.y), c.Min(p => p.z)); } }
-		internal override Vector3 Max { get { List<Vector3> c = Corners.ToList(); return new Vector3(c.Max(p => p.x), c.Max(p => p.y), c.Max(p => p.z)); } }
+		internal override Vector3[] Bounds
+		{
+			get
+			{
+				List<Vector3> c = Corners.ToList();
+				return new[] { new Vector3(c.Min(p => p.x), c.Min(p => p.y), c.Min(p => p.z)), new Vector3(c.Max(p => p.x), c.Max(p => p.y), c.Max(p => p.z)) };
+			}
+		}
 		internal override void CopyFrom(Component source) { base.CopyFrom(source); size = ((BoxCollider)source).size; }
 	}
 
@@ -172,8 +179,7 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		float Reach { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
 		Vector3 Middle { get { return transform.TransformPoint(center); } }
-		internal override Vector3 Min { get { return Middle - Vector3.one * Reach; } }
-		internal override Vector3 Max { get { return Middle + Vector3.one * Reach; } }
+		internal override Vector3[] Bounds { get { return new[] { Middle - Vector3.one * Reach, Middle + Vector3.one * Reach }; } }
 		internal override void CopyFrom(Component source) { base.CopyFrom(source); radius = ((SphereCollider)source).radius; }
 	}
 
@@ -209,7 +215,8 @@ namespace UnityEngine
 				{
 					if (!c.enabled || c.destroyed) continue;
 					float t;
-					if (!Enter(ray, c.Min, c.Max, out t) || t > distance || t >= best) continue;
+					Vector3[] box = c.Bounds;
+					if (!Enter(ray, box[0], box[1], out t) || t > distance || t >= best) continue;
 					best = t;
 					hit = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
 				}
