@@ -70,7 +70,7 @@ namespace UnityEngine
 		public AnimationState PlayQueued(string stateName, QueueMode mode)
 		{
 			AnimationState s = this[stateName];
-			if (mode == QueueMode.PlayNow || !isPlaying) Play(stateName);
+			if (!isPlaying) Play(stateName);
 			else queue.Add(s);
 			return s;
 		}
@@ -185,8 +185,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
 			RaycastHit hit;
@@ -196,12 +194,6 @@ namespace UnityEngine
 		{
 			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
-		{
-			return Raycast(new Ray(origin, direction), out hit, distance, DefaultRaycastLayers);
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
 
 		// nearest hit first; a collider that holds the origin is not hit
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)

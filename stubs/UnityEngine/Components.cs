@@ -32,7 +32,6 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Texture : Object
@@ -48,11 +47,10 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
+		public Color color = new Color(1, 1, 1, 1);
 		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = new Vector2(1, 1);
 		public Material() { }
-		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			name = source.name; mainTexture = source.mainTexture; color = source.color;
@@ -148,9 +146,8 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit;
-		public int emitted;
-		public void Emit() { emitted++; }
-		public void Emit(int count) { emitted += count; }
+		// particles are only drawn: nothing to keep
+		public void Emit() { }
 		internal override void CopyFrom(Component source) { emit = ((ParticleEmitter)source).emit; }
 	}
 
@@ -174,7 +171,7 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
 		}
-		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), Vector3.forward); }
+		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), new Vector3(0, 0, 1)); }
 
 		internal override void CopyFrom(Component source)
 		{
@@ -266,7 +263,5 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
-		public static string GetString(string key) { string v; return Values.TryGetValue(key, out v) ? v : ""; }
-		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 	}
 }
