@@ -281,16 +281,16 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-			List<Component> made = new List<Component>();
+			List<(Component from, Component to)> made = new List<(Component, Component)>();
 			GameObject copy = CopyTree(source.transform, null, map, made);
 			copy.name = source.name + "(Clone)";
-			foreach (Component c in made) CopyFields(map.First(p => p.Value == c).Key, c, map);
+			foreach (var c in made) CopyFields(c.from, c.to, map);
 			if (place != null) place(copy.transform);
-			foreach (Component c in made) EngineHost.AwakeLater(c);
+			foreach (var c in made) EngineHost.AwakeLater(c.to);
 			return original is GameObject ? copy : map[original];
 		}
 
-		static GameObject CopyTree(Transform t, Transform parent, Dictionary<Object, Object> map, List<Component> made)
+		static GameObject CopyTree(Transform t, Transform parent, Dictionary<Object, Object> map, List<(Component from, Component to)> made)
 		{
 			bool was = EngineHost.buildingAsset;
 			EngineHost.buildingAsset = false;
@@ -307,7 +307,7 @@ namespace UnityEngine
 				n.gameObject = go;
 				go.components.Add(n);
 				map[c] = n;
-				made.Add(n);
+				made.Add((c, n));
 			}
 			foreach (Transform child in t.children) CopyTree(child, go.transform, map, made);
 			return go;
