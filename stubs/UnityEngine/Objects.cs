@@ -37,11 +37,6 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Cloner.Clone(original, t => { t.position = position; t.rotation = rotation; });
-			return copy;
-		}
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -277,7 +272,7 @@ namespace UnityEngine
 	// Instantiate: an independent copy of a game object tree (or of the tree around a component)
 	static class Cloner
 	{
-		public static Object Clone(Object original, Action<Transform> place = null)
+		public static Object Clone(Object original)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -285,7 +280,6 @@ namespace UnityEngine
 			GameObject copy = CopyTree(source.transform, null, map, made);
 			copy.name = source.name + "(Clone)";
 			foreach (var c in made) CopyFields(c.from, c.to, map);
-			if (place != null) place(copy.transform);
 			foreach (var c in made) EngineHost.AwakeLater(c.to);
 			return original is GameObject ? copy : map[original];
 		}
