@@ -15,12 +15,17 @@ public class MenuTests
 		Play.Do("wait 40");
 	}
 
+	// Play, then a world's cover: what the screen shows then
+	static string Levels(int world)
+	{
+		return Play.Do("tap ButtonCollider", "wait 10", "tap World" + world, "wait 8", "look");
+	}
+
 	[Fact]
 	public void PlayShowsTheWorldsAndAnOpenLevelStartsTheGame()
 	{
 		Menu();
-		Play.Do("tap ButtonCollider", "wait 10", "tap World1", "wait 8");
-		string shown = Play.Do("look");
+		string shown = Levels(1);
 		Assert.Contains("text \"0/18*\"", shown);
 		Assert.Contains("text \"1\"", shown);
 		Assert.DoesNotContain("button Level7", shown);
@@ -37,8 +42,7 @@ public class MenuTests
 	public void LevelsShowTheirSavedStarsAndOpenUpToTheLastLevelReached()
 	{
 		Menu(("last_level_pack_1", 3), ("1_stars_level_1", 3), ("1_stars_level_2", 1), ("1_stars_theme_1", 4));
-		Play.Do("tap ButtonCollider", "wait 10", "tap World1", "wait 8");
-		string shown = Play.Do("look");
+		string shown = Levels(1);
 		Assert.Contains("text \"4/18*\"", shown);
 		Assert.Contains("text \"1***\"", shown);
 		Assert.Contains("text \"2*\"", shown);
@@ -53,16 +57,14 @@ public class MenuTests
 	public void AWorldIsLockedUntilEnoughStarsAndTheFourthCoverOpensTheStore()
 	{
 		Menu();
-		Play.Do("tap ButtonCollider", "wait 10", "tap World2", "wait 8");
-		Assert.DoesNotContain("text \"0/18*\"", Play.Do("look"));
+		Assert.DoesNotContain("text \"0/18*\"", Levels(2));
 		for (int i = 0; i < 120; i++) Play.Do("left");
 		Play.Do("wait 3", "tap World1", "wait 1");
 		Assert.Contains("open http://store.example/app/id0000000", Play.printed);
 
 		Menu(("1_stars_theme_1", 18));
-		Play.Do("tap ButtonCollider", "wait 10", "tap World2", "wait 8");
+		string shown = Levels(2);
 		Assert.Equal(2, Mivolor_Client.instance.currentTheme);
-		string shown = Play.Do("look");
 		Assert.Contains("text \"0/18*\"", shown);
 		Assert.DoesNotContain("text \"18*\"", shown);
 	}
