@@ -49,6 +49,9 @@ public class GameTests
 		Assert.Equal(3000 + 3000 + PlayerPrefs.GetInt("TimeBonusOn_1_1"), score);
 		shown = Play.Do("look");
 		for (int star = 1; star <= 3; star++) Assert.Contains("sprite FilledStar" + star, shown);
+		// won in its fewest moves with all stars: the best-solution badge and its sound
+		Assert.Contains("sprite BestSolution", shown);
+		Assert.Contains("sound sound17", Play.printed);
 
 		// three stars: Next asks for a rating first; rating prints the store's address and goes on
 		Play.Do("tap Next", "wait 3");
@@ -64,6 +67,16 @@ public class GameTests
 		Assert.Equal(3, PlayerPrefs.GetInt("1_stars_level_1"));
 		Assert.Equal(3, PlayerPrefs.GetInt("1_stars_theme_1"));
 		Assert.Equal(score, PlayerPrefs.GetInt("1_score_level_1"));
+	}
+
+	[Fact]
+	public void ALevelWonInMoreMovesThanItsFewestShowsNoBestSolutionBadge()
+	{
+		Play.Level(1, 1);
+		Solve("2,3,3,0,");
+		Play.Do("wait 25");
+		Assert.DoesNotContain("sprite BestSolution", Play.Do("look"));
+		Assert.DoesNotContain("sound sound17", Play.printed);
 	}
 
 	[Fact]

@@ -196,8 +196,8 @@ public static class GameScene
 		Mivolor_LevelClear clear = Make.Object<Mivolor_LevelClear>("Mivolor_LevelClear", hud);
 		clear.transform.position = new Vector3(0, 0, -20);
 		Make.Clip(clear.gameObject, "levelClear", 20.5f,
-			(0.5f, "GoToScoreMoves"), (6, "CheckStar1"), (6.5f, "CheckStar2"), (7, "CheckStar3"), (7.5f, "GoToScoreStars"),
-			(13, "CheckIfBestSolution"), (13.5f, "CheckIfBonus"), (14, "GoToScoreBonus"), (19.5f, "SeeIfNewScore"), (20, "ShowPullTab"));
+			(0.5f, "GoToScoreMoves"), (6, "CheckStar1"), (6.5f, "CheckStar2"), (7, "CheckStar3"), (7.25f, "CheckIfBestSolution"),
+			(7.5f, "GoToScoreStars"), (13.5f, "CheckIfBonus"), (14, "GoToScoreBonus"), (19.5f, "SeeIfNewScore"), (20, "ShowPullTab"));
 		Transform t = clear.transform;
 		System.Collections.Generic.List<GameObject> shown = new System.Collections.Generic.List<GameObject>();
 		shown.Add(Make.Sprite("LevelClearBoard", t, new Vector3(0, 0, -20), 300, 240, atlas).gameObject);
