@@ -21,6 +21,7 @@ static class Play
 		EngineHost.Log = printed.Add;
 		Program.Register();
 		EngineHost.Start(scene);
+		NoError();
 	}
 
 	// a level of a world, entered as level selection enters it (the client's InGame), once the twins can move
@@ -39,6 +40,14 @@ static class Play
 	{
 		string answer = "";
 		foreach (string c in commands) answer = Program.Command(c);
+		NoError();
 		return answer;
+	}
+
+	// a script's error, which the host prints and plays on after, fails the test
+	static void NoError()
+	{
+		string error = printed.Find(line => line.StartsWith("error "));
+		Assert.True(error == null, error);
 	}
 }
