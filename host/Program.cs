@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: wait S | right | left | up | down | key NAME | click X Y | tap NAME | look | help | quit";
+	const string Help = "commands: wait S | right | left | up | down | key NAME | click X Y | tap NAME | away S [music] | look | help | quit";
 
 	public static void Main(string[] args)
 	{
@@ -67,6 +67,7 @@ public static class Program
 				string name = string.Join(" ", w.Skip(1));
 				Collider target = Tappable().FirstOrDefault(c => c.name == name);
 				return target == null ? "nothing to tap named " + name : Click(Camera.main.WorldToScreenPoint(target.transform.position));
+			case "away": return Away(float.Parse(w[1], CultureInfo.InvariantCulture), w.Length > 2 && w[2] == "music");
 			case "look": return Look();
 			case "help": return Help;
 			default: return "unknown command; " + Help;
@@ -88,6 +89,17 @@ public static class Program
 		EngineHost.SetMouse(false, at);
 		EngineHost.RunFrame();
 		return string.Format(CultureInfo.InvariantCulture, "clicked {0:F0} {1:F0}", at.x, at.y);
+	}
+
+	// the player leaves the app for S seconds and comes back; on the phone its native side writes
+	// meanwhile whether the player's own music (the iPod player) is playing
+	static string Away(float seconds, bool music)
+	{
+		EngineHost.SendToEvery("OnApplicationPause", true);
+		EngineHost.Run(seconds);
+		PlayerPrefs.SetInt("MusicPlaying", music ? 1 : 0);
+		EngineHost.SendToEvery("OnApplicationPause", false);
+		return "ok";
 	}
 
 	// the buttons (layer 30) and the menu's covers (layer 12) that a click reaches

@@ -34,4 +34,17 @@ public class BootTests
 		Assert.Same(client, Mivolor_Client.instance);
 		Assert.Equal(3, PlayerPrefs.GetInt("last_level_pack_1"));
 	}
+
+	[Fact]
+	public void AMenuSceneStartedOnItsOwnMakesTheClientAndTakesClicks()
+	{
+		Play.Start("Mivolor_Tutorial");
+		Assert.Contains("sprite Story1 ", Play.Do("wait 1", "look"));
+		Play.Start("Mivolor_MainMenu");
+		Play.Do("wait 40", "tap Scores", "wait 5");
+		Assert.Equal("Mivolor_Credits", EngineHost.loadedLevel);
+		Play.Start("Mivolor_Credits");
+		Play.Do("tap Back", "wait 1");
+		Assert.Equal("Mivolor_MainMenu", EngineHost.loadedLevel);
+	}
 }

@@ -2,7 +2,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The game's sound pool plays the level's sounds only while the sound switch is on.
+// The game's sound pool plays the level's sounds only while the sound switch is on; the world's music
+// gives way to the player's own music when the app comes back to the front.
 public class SoundTests
 {
 	[Fact]
@@ -18,5 +19,19 @@ public class SoundTests
 		Play.Do("down", "wait 2", "right", "wait 12");
 		Assert.DoesNotContain(Play.printed, line => line.StartsWith("sound sound"));
 		Assert.Equal(2, Mivolor_Client.instance.GetStatusInt("last_level_pack_1"));
+	}
+
+	[Fact]
+	public void BackInTheAppTheWorldMusicStopsWhileThePlayersOwnMusicPlays()
+	{
+		Mivolor_Client client = Play.Level(1, 1);
+		Play.Do("away 5 music", "wait 2");
+		Assert.False(client.worldMusic.isPlaying);
+		Assert.True(client.iPodPlaying);
+		Play.printed.Clear();
+		Play.Do("away 5", "wait 2");
+		Assert.True(client.worldMusic.isPlaying);
+		Assert.False(client.iPodPlaying);
+		Assert.Contains("sound TwopicalMusic", Play.printed);
 	}
 }

@@ -5,6 +5,7 @@ public static class CreditsScene
 {
 	public static void Build()
 	{
+		BootScene.Client();
 		Make.Camera();
 		SphereCollider finger = Make.Object<SphereCollider>("FingerCollider");
 		finger.isTrigger = true;

@@ -10,11 +10,9 @@ public static class GameScene
 	public static void Build()
 	{
 		// started here directly: the boot scene's client and, as its InGame does, the world's background
-		if (Mivolor_Client.instance == null)
+		Mivolor_Client client = BootScene.Client();
+		if (client != null)
 		{
-			GameObject c = Make.Object("Mivolor_Client");
-			c.AddComponent<CrystalUnityBasic>();
-			Mivolor_Client client = c.AddComponent<Mivolor_Client>();
 			GameObject bg = (GameObject)Object.Instantiate(Resources.Load("Twopical", typeof(GameObject)));
 			bg.name = "Twopical";
 			Mivolor_WorldBG world = bg.GetComponent<Mivolor_WorldBG>();

@@ -8,6 +8,7 @@ public static class MainMenuScene
 {
 	public static void Build()
 	{
+		BootScene.Client();
 		Make.Camera();
 		Material atlas = Make.Material("GFX/MenuAtlas");
 		SN_2dEngine engine = Make.Object<SN_2dEngine>("SN_2dEngine");

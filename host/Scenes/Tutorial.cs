@@ -9,6 +9,7 @@ public static class TutorialScene
 {
 	public static void Build()
 	{
+		BootScene.Client();
 		Transform hud = Make.Camera().transform;
 		Material[] atlases = GameScene.Engine();
 		Make.Object<Mivolor_Score>("Mivolor_Score").tutorial = true;
