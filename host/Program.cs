@@ -102,11 +102,17 @@ public static class Program
 		return "ok";
 	}
 
-	// the buttons (layer 30) and the menu's covers (layer 12) that a click reaches
+	// the buttons (layer 30) and the menu's covers (layer 12) on the screen, which a click reaches
 	static Collider[] Tappable()
 	{
 		return ((Collider[])UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
-			.Where(c => c.enabled && (c.gameObject.layer == 30 || c.GetComponent(typeof(Mivolor_CoverScript)) != null)).ToArray();
+			.Where(c => c.enabled && (c.gameObject.layer == 30 || c.GetComponent(typeof(Mivolor_CoverScript)) != null) && OnScreen(c.transform)).ToArray();
+	}
+
+	static bool OnScreen(Transform t)
+	{
+		Vector3 p = Camera.main == null ? t.position : Camera.main.WorldToScreenPoint(t.position);
+		return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 	}
 
 	static string Look()
@@ -114,10 +120,10 @@ public static class Program
 		Camera cam = Camera.main;
 		System.Text.StringBuilder s = new System.Text.StringBuilder("scene " + EngineHost.loadedLevel + "\n");
 		Func<Transform, string> at = t => { Vector3 p = cam == null ? t.position : cam.WorldToScreenPoint(t.position); return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y); };
-		// a sprite scaled to nothing is not shown; a scale its parents' clips would give is not known here
+		// a sprite scaled to nothing, or under a parent scaled to nothing, is not shown
 		foreach (SN_2dSprite sprite in (SN_2dSprite[])UnityEngine.Object.FindObjectsOfType(typeof(SN_2dSprite)))
 		{
-			if (sprite.renderer == null || !sprite.renderer.enabled || sprite.transform.localScale.x == 0 || sprite.transform.localScale.z == 0) continue;
+			if (sprite.renderer == null || !sprite.renderer.enabled || sprite.transform.lossyScale.x == 0 || sprite.transform.lossyScale.z == 0) continue;
 			SN_2dSpriteFont letter = sprite as SN_2dSpriteFont;
 			if (letter == null) s.AppendLine("sprite " + sprite.name + " " + at(sprite.transform) + " frame " + sprite.currentTile);
 			else if (letter.transform.parent == null || letter.transform.parent.GetComponent(typeof(SN_2dSpriteFont)) == null)

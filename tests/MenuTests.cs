@@ -102,6 +102,37 @@ public class MenuTests
 		Menu(("1_stars_theme_1", 7), ("2_stars_theme_2", 5), ("3_stars_theme_3", 2));
 		Assert.Equal(14, Mivolor_Client.instance.CalculateTotalStars());
 		Assert.Equal(12, Mivolor_Client.instance.CalculateTotalStars(2));
-		Assert.Contains("text \"14*\"", Play.Do("look"));
+		// shrunk to nothing in the main menu, shown in world selection
+		Assert.DoesNotContain("text \"14*\"", Play.Do("look"));
+		Assert.Contains("text \"14*\"", Play.Do("tap ButtonCollider", "wait 10", "look"));
+	}
+
+	[Fact]
+	public void OnlyTheCurrentMenusButtonsAreOnTheScreenAndTakeClicks()
+	{
+		Menu();
+		string shown = Play.Do("look");
+		foreach (string button in new[] { "ButtonCollider", "Scores", "Store", "Facebook", "Twitter", "Music", "Sound", "TestingGrounds" })
+			Assert.Contains("button " + button + " ", shown);
+		Assert.DoesNotContain("button Back", shown);
+		Assert.DoesNotContain("button World", shown);
+		Assert.DoesNotContain("button NextLevels", shown);
+
+		shown = Play.Do("tap ButtonCollider", "wait 10", "look");
+		Assert.Contains("button World1 ", shown);
+		Assert.Contains("button Back ", shown);
+		Assert.DoesNotContain("button Scores", shown);
+		Assert.DoesNotContain("button TestingGrounds", shown);
+		Play.Do("click 25 25", "wait 1");
+		Assert.True(Mivolor_Client.instance.music);
+
+		shown = Play.Do("tap World1", "wait 8", "look");
+		Assert.Contains("button Level1 (80, 280)", shown);
+		Assert.DoesNotContain("button World1", shown);
+
+		// where level 1's slot stood, after Back to the worlds and after Back to the main menu
+		Play.Do("tap Back", "wait 9", "click 80 280", "wait 2", "tap Back", "wait 9", "click 80 280", "wait 2");
+		Assert.DoesNotContain("scene Mivolor_Game", Play.printed);
+		Assert.Contains("button Scores ", Play.Do("look"));
 	}
 }

@@ -1,7 +1,7 @@
 // The main menu scene: the intro, the menu buttons, the cover flow of the worlds and the level selection.
-// Clips move nothing here, so the three menus stand on the screen at once, laid out so that no button
-// covers another: the level slots fill the middle (rows at y 120, 40, -40), the covers' centres lie
-// between two rows (y 0), the other buttons along the edges.
+// Each part's clip brings it onto the screen played forwards and takes it off played backwards, as
+// Mivolor_MainMenuAnim plays them; each part starts off the screen. The level slots fill the middle
+// (rows at y 120, 40, -40), the covers' centres lie at y 0, the other buttons along the edges.
 using UnityEngine;
 
 public static class MainMenuScene
@@ -59,6 +59,12 @@ public static class MainMenuScene
 		Button("Store", main, 3, new Vector3(120, -115, 0), atlas);
 		Button("Facebook", main, 8, new Vector3(165, -135, 0), atlas);
 		Button("Twitter", main, 9, new Vector3(215, -135, 0), atlas);
+		// the testing-grounds button, hidden in the top-right corner: the finger collider entering it opens the tutorial
+		BoxCollider testing = Make.Collider("TestingGrounds", main, new Vector3(215, 135, 0), new Vector3(40, 40, 10), 30);
+		mivolor_hidden hidden = testing.gameObject.AddComponent<mivolor_hidden>();
+		hidden.myCollider = testing;
+		hidden.testWorld = true;
+		OntoTheScreen(menu.mainMenuAnim, "mainMenu", new Vector3(0, -1000, 0));
 
 		menu.musicSFX = Make.Object("MusicSFX");
 		Reporting(menu.musicSFX, "musicSFX", 1);
@@ -66,10 +72,11 @@ public static class MainMenuScene
 		Button("Sound", menu.musicSFX.transform, 7, new Vector3(-165, -135, 0), atlas);
 		menu.noMusic = Sign("NoMusic", menu.musicSFX.transform, new Vector3(-215, -135, -1), atlas);
 		menu.noSFX = Sign("NoSound", menu.musicSFX.transform, new Vector3(-165, -135, -1), atlas);
+		OntoTheScreen(menu.musicSFX, "musicSFX", new Vector3(0, -100, 0));
 
 		menu.starSlot = Make.Object("StarSlot");
 		menu.starSlot.transform.position = new Vector3(0, 135, 0);
-		Make.Clip(menu.starSlot, "starslot", 1);
+		Make.Clip(menu.starSlot, "starslot", 1).clip.Scale(Vector3.zero, Vector3.one);
 
 		BoxCollider back = Make.Collider("Back", null, new Vector3(-215, 135, 0), new Vector3(40, 40, 10), 30);
 		Make.Clip(back.gameObject, "back", 1);
@@ -78,12 +85,7 @@ public static class MainMenuScene
 		backButton.mySprite = Make.Sprite("Back", back.transform, back.transform.position, 40, 40, atlas);
 		menu.backBut = back.gameObject;
 		menu.backHolder = back.transform;
-
-		// the testing-grounds button, hidden in the top-right corner: the finger collider entering it opens the tutorial
-		BoxCollider testing = Make.Collider("TestingGrounds", null, new Vector3(215, 135, 0), new Vector3(40, 40, 10), 30);
-		mivolor_hidden hidden = testing.gameObject.AddComponent<mivolor_hidden>();
-		hidden.myCollider = testing;
-		hidden.testWorld = true;
+		OntoTheScreen(back.gameObject, "back", new Vector3(0, 100, 0));
 
 		// the level selection: a page of slots around (0, 40), the arrow to the next page on the right
 		GameObject levels = Make.Object("LevelSelection");
@@ -92,6 +94,7 @@ public static class MainMenuScene
 		menu.levelSelAnim = levels;
 		menu.levelSelectionMenu = levels.AddComponent<Mivolor_LevelSelection>();
 		Button("NextLevels", levels.transform, 5, new Vector3(215, 40, 0), atlas);
+		OntoTheScreen(levels, "levelselection", new Vector3(0, -400, 0));
 
 		// the cover flow: cover1 (world 2) in the middle, cover2 (world 1) on its left, cover3 (world 3) on its right,
 		// as CoverFlow.Start lays them out before it slides world 1 to the middle; each cover is named after its first world
@@ -127,6 +130,15 @@ public static class MainMenuScene
 		flow.coverS1 = scripts[0]; flow.coverS2 = scripts[1]; flow.coverS3 = scripts[2];
 		flow.coverSprite1 = sprites[0]; flow.coverSprite2 = sprites[1]; flow.coverSprite3 = sprites[2];
 		flow.coverM1 = sprites[0].transform; flow.coverM2 = sprites[1].transform; flow.coverM3 = sprites[2].transform;
+		OntoTheScreen(flow.gameObject, "CoverFlow", new Vector3(0, -320, 0));
+	}
+
+	// the clip moves the part from `off` its place to its place; the part starts off the screen
+	static void OntoTheScreen(GameObject part, string clip, Vector3 off)
+	{
+		Vector3 place = part.transform.localPosition;
+		part.animation[clip].clip.Move(place + off, place);
+		part.transform.localPosition = place + off;
 	}
 
 	static GameObject Intro(string name, string clip, float length)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's legacy Animation component and its clips with events, and for colliders,
-// rays and triggers (UnityEngine). Clips move nothing: they keep time and call their events.
+// rays and triggers (UnityEngine). Clips keep time, call their events and may carry one linear move of
+// their object's local position and scale, standing in for Unity's curves.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,15 +19,31 @@ namespace UnityEngine
 		public WrapMode wrapMode = WrapMode.Default;
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) { events.Add(e); }
+
+		// the host's stand-in for the clip's curves: from the clip's start to its end, linear
+		internal Vector3[] position, scale;
+		public void Move(Vector3 from, Vector3 to) { position = new[] { from, to }; }
+		public void Scale(Vector3 from, Vector3 to) { scale = new[] { from, to }; }
+
+		internal void Sample(Transform t, float time)
+		{
+			float k = length > 0 ? Mathf.Clamp01(time / length) : 1;
+			if (position != null) t.localPosition = position[0] + (position[1] - position[0]) * k;
+			if (scale != null) t.localScale = scale[0] + (scale[1] - scale[0]) * k;
+		}
 	}
 
 	public class AnimationState
 	{
 		public string name;
 		public AnimationClip clip;
-		public float time, speed = 1;
+		public float speed = 1;
 		public WrapMode wrapMode;
 		internal bool playing;
+		internal Animation owner;
+		internal float at;
+		// a time a script sets is shown at once, as Unity samples the curves
+		public float time { get { return at; } set { at = value; clip.Sample(owner.transform, value); } }
 		public float length { get { return clip.length; } }
 	}
 
@@ -40,7 +57,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip newClip, string newName)
 		{
 			newClip.name = newName;
-			states[newName] = new AnimationState { name = newName, clip = newClip, wrapMode = newClip.wrapMode == WrapMode.Default ? wrapMode : newClip.wrapMode };
+			states[newName] = new AnimationState { owner = this, name = newName, clip = newClip, wrapMode = newClip.wrapMode == WrapMode.Default ? wrapMode : newClip.wrapMode };
 			if (clip == null) clip = newClip;
 		}
 
@@ -77,12 +94,12 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in states.Values) Halt(s); queue.Clear(); }
 		public void Stop(string stateName) { AnimationState s; if (states.TryGetValue(stateName, out s)) Halt(s); }
-		static void Halt(AnimationState s) { s.playing = false; s.time = 0; }
+		static void Halt(AnimationState s) { s.playing = false; s.at = 0; }
 
 		void Begin(AnimationState s)
 		{
 			s.playing = true;
-			if (s.time == 0 && s.speed >= 0) Fire(s, -1, 0);
+			if (s.at == 0 && s.speed >= 0) Fire(s, -1, 0);
 		}
 
 		// called once a frame by the player loop
@@ -91,21 +108,21 @@ namespace UnityEngine
 			foreach (AnimationState s in states.Values.Where(x => x.playing).ToList())
 			{
 				if (!s.playing) continue;
-				float from = s.time, to = from + dt * s.speed, end = s.length;
+				float from = s.at, to = from + dt * s.speed, end = s.length;
 				WrapMode mode = s.wrapMode == WrapMode.Default ? WrapMode.Once : s.wrapMode;
 				if (mode == WrapMode.Loop && end > 0 && (to > end || to < 0))
 				{
 					Fire(s, from, s.speed >= 0 ? end : 0);
 					s.time = s.speed >= 0 ? to - end : to + end;
-					Fire(s, s.speed >= 0 ? -1 : end + 1, s.time);
+					Fire(s, s.speed >= 0 ? -1 : end + 1, s.at);
 					continue;
 				}
 				bool over = s.speed >= 0 ? to >= end : to <= 0;
 				s.time = over ? (s.speed >= 0 ? end : 0) : to;
-				Fire(s, from, s.time);
+				Fire(s, from, s.at);
 				if (!over || mode == WrapMode.ClampForever || !s.playing) continue;
 				s.playing = false;
-				s.time = 0;
+				s.at = 0;
 				if (queue.Count > 0) { AnimationState next = queue[0]; queue.RemoveAt(0); Play(next.name); }
 			}
 		}
@@ -123,7 +140,7 @@ namespace UnityEngine
 			Animation a = (Animation)source;
 			enabled = a.enabled; wrapMode = a.wrapMode; clip = a.clip;
 			foreach (AnimationState s in a.states.Values)
-				states[s.name] = new AnimationState { name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode };
+				states[s.name] = new AnimationState { owner = this, name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode };
 		}
 	}
 

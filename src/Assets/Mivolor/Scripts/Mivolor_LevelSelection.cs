@@ -62,7 +62,9 @@ public class Mivolor_LevelSelection : MonoBehaviour {
 				slots[counter].Show2D();
 				slots[counter].SetTile("LevelSlot");
 				slots[counter].RenameSprite("LevelSlot");
-				texts[counter].ChangeText(level + "/n" + new string('*', client.GetStatusInt(world + "_stars_level_" + level)));
+				// written where the slot stands now: the menu's clip moves the page on and off the screen
+				slotPosition = new Vector2(slots[counter].myTransform.position.x, slots[counter].myTransform.position.y) + new Vector2(240, 160);
+				texts[counter].ChangeText(slotPosition, level + "/n" + new string('*', client.GetStatusInt(world + "_stars_level_" + level)));
 			}
 			else {
 				slots[counter].Show2D();
