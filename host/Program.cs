@@ -66,7 +66,7 @@ public static class Program
 			case "tap":
 				string name = string.Join(" ", w.Skip(1));
 				Collider target = Tappable().FirstOrDefault(c => c.name == name);
-				return target == null ? "nothing to tap named " + name : Click(Camera.main.WorldToScreenPoint(target.transform.position));
+				return target == null ? "nothing to tap named " + name : Click(ScreenPoint(Camera.main, target.transform));
 			case "away": return Away(float.Parse(w[1], CultureInfo.InvariantCulture), w.Length > 2 && w[2] == "music");
 			case "look": return Look();
 			case "help": return Help;
@@ -105,13 +105,19 @@ public static class Program
 	// the buttons (layer 30) and the menu's covers (layer 12) on the screen, which a click reaches
 	static Collider[] Tappable()
 	{
+		Camera cam = Camera.main;
 		return ((Collider[])UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
-			.Where(c => c.enabled && (c.gameObject.layer == 30 || c.GetComponent(typeof(Mivolor_CoverScript)) != null) && OnScreen(c.transform)).ToArray();
+			.Where(c => c.enabled && (c.gameObject.layer == 30 || c.GetComponent(typeof(Mivolor_CoverScript)) != null) && OnScreen(ScreenPoint(cam, c.transform))).ToArray();
 	}
 
-	static bool OnScreen(Transform t)
+	// where a transform stands on the screen; its world point where there is no camera
+	static Vector3 ScreenPoint(Camera cam, Transform t)
 	{
-		Vector3 p = Camera.main == null ? t.position : Camera.main.WorldToScreenPoint(t.position);
+		return cam == null ? t.position : cam.WorldToScreenPoint(t.position);
+	}
+
+	static bool OnScreen(Vector3 p)
+	{
 		return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 	}
 
@@ -119,7 +125,7 @@ public static class Program
 	{
 		Camera cam = Camera.main;
 		System.Text.StringBuilder s = new System.Text.StringBuilder("scene " + EngineHost.loadedLevel + "\n");
-		Func<Transform, string> at = t => { Vector3 p = cam == null ? t.position : cam.WorldToScreenPoint(t.position); return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y); };
+		Func<Transform, string> at = t => { Vector3 p = ScreenPoint(cam, t); return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y); };
 		// a sprite scaled to nothing, or under a parent scaled to nothing, is not shown
 		foreach (SN_2dSprite sprite in (SN_2dSprite[])UnityEngine.Object.FindObjectsOfType(typeof(SN_2dSprite)))
 		{
