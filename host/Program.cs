@@ -25,7 +25,9 @@ public static class Program
 		Console.WriteLine(Help);
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
-			if (line.Trim() != "") Console.WriteLine(Command(line.Trim()));
+			if (line.Trim() != "")
+				try { Console.WriteLine(Command(line.Trim())); }
+				catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("an argument is missing or not a number: " + line.Trim() + "; " + Help); }
 	}
 
 	public static void Register()

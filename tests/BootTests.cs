@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -46,5 +48,22 @@ public class BootTests
 		Play.Start("Mivolor_Credits");
 		Play.Do("tap Back", "wait 1");
 		Assert.Equal("Mivolor_MainMenu", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void TheStartAnswersACommandWithoutItsNumberAndReadsOn()
+	{
+		EngineHost.Reset();
+		TextReader input = Console.In;
+		TextWriter output = Console.Out;
+		StringWriter answers = new StringWriter();
+		Console.SetIn(new StringReader("wait\nclick 10 x\nwait 1\nquit\n"));
+		Console.SetOut(answers);
+		try { Program.Main(new[] { "--prefs", Path.Combine(Path.GetTempPath(), "mivolor-test-" + Path.GetRandomFileName()), "Mivolor_Credits" }); }
+		finally { Console.SetIn(input); Console.SetOut(output); }
+		string[] lines = answers.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+		Assert.StartsWith("an argument is missing or not a number: wait;", lines[lines.Length - 3]);
+		Assert.StartsWith("an argument is missing or not a number: click 10 x;", lines[lines.Length - 2]);
+		Assert.Equal("ok", lines[lines.Length - 1].Trim());
 	}
 }
