@@ -79,7 +79,6 @@ public class SN_2dAudio : MonoBehaviour
 			if((isSoundPlaying[theSound] == true) && (canPlayMultiple[theSound] == false)) shouldPlay = false;
 			if(shouldPlay == true)
 			{	
-				isSoundPlaying[theSound] = true;
 				thisInt = 0; otherInt = 0; thisBool = false;
 				while(thisInt < maxNumberSources)
 				{
@@ -88,7 +87,7 @@ public class SN_2dAudio : MonoBehaviour
 					thisInt++;
 				}
 				
-				if(thisInt > 9999) StartCoroutine(StartPlaying(theSound, otherInt, variation));
+				if(thisInt > 9999) {isSoundPlaying[theSound] = true; StartCoroutine(StartPlaying(theSound, otherInt, variation));}
 				
 			}
 		}

@@ -262,21 +262,21 @@ public class Mivolor_Score : MonoBehaviour
 	
 	public virtual int TotalThemeScore (int theme)
 	{
-		return Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_score_theme_" + theme);
+		return Mivolor_Client.instance.GetStatusInt(theme + "_score_theme_" + theme);
 	}
 	
 	public virtual int TotalThemeStars (int theme)
 	{
-		return Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_stars_theme_" + theme);
+		return Mivolor_Client.instance.GetStatusInt(theme + "_stars_theme_" + theme);
 	}
 	
 	public virtual int TotalScore ()
 	{
-		return Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_score_theme_" + 1) + Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_score_theme_" + 2);
+		return Mivolor_Client.instance.GetStatusInt(1 + "_score_theme_" + 1) + Mivolor_Client.instance.GetStatusInt(2 + "_score_theme_" + 2);
 	}
 	
 	public virtual int TotalStars ()
 	{
-		return Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_stars_theme_" + 1) + Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_stars_theme_" + 2);
+		return Mivolor_Client.instance.GetStatusInt(1 + "_stars_theme_" + 1) + Mivolor_Client.instance.GetStatusInt(2 + "_stars_theme_" + 2);
 	}
 }

@@ -152,4 +152,21 @@ public class GameTests
 		Assert.Equal(4, client.levelOpen);
 		Assert.DoesNotContain("button Never", Play.Do("look"));
 	}
+
+	[Fact]
+	public void NextTappedTwiceGoesOnOneLevel()
+	{
+		Mivolor_Client client = Play.Level(1, 1, Prefs(("NeverRate", 1)));
+		Play.Do("down", "wait 2", "right", "wait 12", "tap Next", "wait 0.5", "tap Next", "wait 20");
+		Assert.Equal(2, client.levelOpen);
+		Assert.True(Mivolor_TwinController.instance.twinsCanMove);
+	}
+
+	[Fact]
+	public void TheTotalsAddEachWorldsSavedScoreAndStars()
+	{
+		Play.Level(1, 1, Prefs(("1_score_theme_1", 9000), ("2_score_theme_2", 7000), ("1_stars_theme_1", 4), ("2_stars_theme_2", 5)));
+		Assert.Equal(16000, Mivolor_Score.instance.TotalScore());
+		Assert.Equal(9, Mivolor_Score.instance.TotalStars());
+	}
 }

@@ -135,4 +135,13 @@ public class MenuTests
 		Assert.DoesNotContain("scene Mivolor_Game", Play.printed);
 		Assert.Contains("button Scores ", Play.Do("look"));
 	}
+
+	[Fact]
+	public void CenteringAWorldSlidesThatWorldToTheMiddle()
+	{
+		Menu();
+		Play.Do("tap ButtonCollider", "wait 10");
+		Mivolor_MainMenuAnim.instance.coverFlowS.CenterItem(3);
+		Assert.Contains("button World3 (240, 160)", Play.Do("wait 3", "look"));
+	}
 }

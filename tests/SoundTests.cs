@@ -34,4 +34,15 @@ public class SoundTests
 		Assert.False(client.iPodPlaying);
 		Assert.Contains("sound TwopicalMusic", Play.printed);
 	}
+
+	[Fact]
+	public void ASoundAskedForWhileEveryVoiceIsBusyPlaysOnceOneIsFree()
+	{
+		Play.Level(1, 1);
+		for (int i = 0; i < 10; i++) SN_2dAudio.instance.PlaySound(5);
+		Play.Do("up", "wait 4");
+		Play.printed.Clear();
+		Play.Do("down", "wait 1");
+		Assert.Contains("sound sound0", Play.printed);
+	}
 }

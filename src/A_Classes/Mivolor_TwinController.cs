@@ -1610,7 +1610,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 					gameOver = true;
 					if(fireMoveArray[goToFloor] != nothing && Physics.Raycast (fireCollider.position, new Vector3(0,0,-1), out hitInfo, 100, 1 << 25)){
 						fireTwin.myTransform.parent = hitInfo.transform;
-						firePowerSprite.pivotPoint.parent = hitInfo.transform;
+						if(!tutorial)firePowerSprite.pivotPoint.parent = hitInfo.transform;
 						fireShadow.myTransform.parent = hitInfo.transform;
 						timeCounter = 0;
 						while(timeCounter < 1){
@@ -2572,7 +2572,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 		else if(fireMoveArray[dir] == world){canImove = false;}
 		else if(fireMoveArray[dir] == star || fireMoveArray[dir] == power){
 			//StartAnimation
-			if(iceAutoMove == empty){
+			if(fireAutoMove == empty){
 				StartCoroutine(FireAnim(afterSlide));
 				animationValue = twinSpeed/3*thisVelocity;
 				PickablePick(fireCollider.position, dir, fireMoveArray[dir], animationValue);

@@ -215,13 +215,13 @@ public class CoverFlow : MonoBehaviour {
 		else{r=-215;}
 		i = Mathf.Abs(i);
 		
-		counter = 0;
-		while(counter<i){
+		int step = 0;
+		while(step<i){
 			coverFlow.localPosition = coverFlow.localPosition + new Vector3(r,0.0f,0.0f);
 			slideDist.x = 0;
 			fingersOn = true;
 			yield return null;
-			counter++;
+			step++;
 		}
 	}
 	

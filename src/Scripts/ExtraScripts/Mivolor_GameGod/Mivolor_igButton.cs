@@ -37,12 +37,12 @@ public class Mivolor_igButton : MonoBehaviour
             SN_2dAudio.instance.PlaySound(19);
 
             this.mySprite.ScaleFromTo(new Vector2(this.mySize.x, this.mySize.y), new Vector2(this.mySize.x * 0.8f, this.mySize.y * 0.8f), 1, 0, true, true);
-            this.timeCounter = 0;
-            this.timeCounter = 0;
-            while( this.timeCounter < 1.1f)
+            this.timeCounter = Time.time + 1.1f;
+            float waitCounter = 0;
+            while( waitCounter < 1.1f)
             {
                 yield return null;
-                this.timeCounter += Time.deltaTime;
+                waitCounter += Time.deltaTime;
             }
             this.available = false;
             Mivolor_GameGod.instance.StartCoroutine_Auto(Mivolor_GameGod.instance.ButtonActions(this.buttonId));
