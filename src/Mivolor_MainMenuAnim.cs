@@ -772,7 +772,6 @@ public class Mivolor_MainMenuAnim : MonoBehaviour
 			mainMenuAnim.animation.Play("mainMenu");
 			musicSFX.animation.Play("musicSFX");
 			StartCoroutine(TwinsAgain());
-			StartCoroutine(TwinsAgain());
 
 			menuState = mainMenu;
 		}

@@ -20,7 +20,7 @@ public class Mivolor_Power : Mivolor_Pickable
 		StartCoroutine_Auto(PickAnim(idle));
 	}
 	
-	public virtual void ResetIt ()
+	public override void ResetIt ()
 	{
 		pickedUp = false;
 		mySprite.ChangeLayer(myLayer);

@@ -667,9 +667,9 @@ public class Mivolor_GameGod : MonoBehaviour {
 	public virtual IEnumerator FingerTouch ( Vector3 v ) {
 		fingerCollider.transform.position= v;
 		// Make sure the object has enough time to go off
-		timeCounter= 0;
-		while( timeCounter < Time.fixedDeltaTime ) {
-			timeCounter+= Time.deltaTime;
+		float touchCounter= 0;
+		while( touchCounter < Time.fixedDeltaTime ) {
+			touchCounter+= Time.deltaTime;
 			yield return null;
 		}
 		

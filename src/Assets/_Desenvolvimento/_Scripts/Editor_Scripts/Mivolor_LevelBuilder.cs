@@ -712,7 +712,7 @@ public class Mivolor_LevelBuilder : MonoBehaviour
 			thisSprite.AnimStartFrom(194);
 			thisSprite.SetMaxFramesPerAnimation(9);
 			thisSprite.IDLEAnimation(81,89,2.6f);
-			thisSprite.RenameSprite("sliderUp");
+			thisSprite.RenameSprite("sliderDown");
 			thisSprite.myTransform.parent = thisTransform;			
 			return thisSprite;
 			case "sliderLeft":
