@@ -134,7 +134,7 @@ public class SN_2dSpriteButton : SN_2dSprite
 	
 	public override void ClickFrame(int start)
 	{
-	
+	butOnSet=true;
 	butOnClickStart=start;
 	butOnClickEnd=start;
 	butOnClickFPS=1;
@@ -143,6 +143,7 @@ public class SN_2dSpriteButton : SN_2dSprite
 	
 	public override void UnclickFrame(int start)
 	{
+	butOffSet=true;
 	butOffClickStart=start;
 	butOffClickEnd=start;
 	butOffClickFPS=1;

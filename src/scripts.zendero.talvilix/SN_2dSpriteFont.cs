@@ -42,7 +42,6 @@ public class SN_2dSpriteFont : SN_2dSprite
 
 		// Retrieving UVs and apply it Plugin
 		CalculateUVs(positionRectFont);
-		Scale2D();
 	
 		currentTile=tile+animationStartingFrom;
 	}
@@ -81,10 +80,10 @@ public class SN_2dSpriteFont : SN_2dSprite
 	py=v.y;
 	position2d= new Vector2(px,py);
 	Vector3 newPosition=myTransform.localPosition;
-	newPosition.x=px+currentOffSet.x+worldOffSet.x-240;
+	newPosition.x=px-currentOffSet.x+worldOffSet.x-240;
 	myTransform.localPosition=newPosition;
 	newPosition=myTransform.localPosition;
-	newPosition.y=py+currentOffSet.y+worldOffSet.y-160;
+	newPosition.y=py-currentOffSet.y+worldOffSet.y+scale2d.y/2-160;
 	myTransform.localPosition=newPosition;
 	ChangeLayer(layer2d);
 	} 

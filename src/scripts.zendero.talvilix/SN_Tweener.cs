@@ -79,6 +79,17 @@ private float rotationDuration;
 	routineIsRunning=false;
     }
 	
+	//deactivating the object stops its routine; activating it again goes on with what was running
+	public virtual void OnDisable()
+	{
+	routineIsRunning=false;
+	}
+	
+	public virtual void OnEnable()
+	{
+	if(!routineIsRunning && RoutineShouldContinue())	StartCoroutine(MyRoutine());
+	}
+	
 	public virtual bool RoutineShouldContinue()
 	{
 		if(moveReady && scaleReady && fadeReady && rotationReady)
@@ -258,6 +269,7 @@ private float rotationDuration;
 	public virtual void StopMoveFromTo()
 	{
 	moveReady=true;
+	moveTime=0;
 	}	
 
     public virtual void RotateFromTo(Transform thisTransform,Quaternion from, Quaternion to, float duration)

@@ -140,7 +140,7 @@ public class SN_2dFont {
 
 	//just scale everything
 	public virtual void ScalePercent(float nx, float ny) {
-		SN_2dSprite mainSprite = firstSprite;	//grab this one for scaling
+		SN_2dSprite mainSprite = myChars[0];	//grab this one for scaling
 		scalePercentx = nx;
 		scalePercenty = ny;
 		
@@ -151,7 +151,7 @@ public class SN_2dFont {
 		
 	}
 	public virtual void Scale2D(int nx, int ny) {
-		SN_2dSprite mainSprite = firstSprite;	//grab this one for scaling
+		SN_2dSprite mainSprite = myChars[0];	//grab this one for scaling
 
 		//then update scale2D
 		mainSprite.Scale2D(nx, ny);
@@ -179,7 +179,7 @@ public class SN_2dFont {
 		//check if it's empty
 		if(myText.Length > 0) {
 		
-			while(thisInt < myText.Length) {
+			while(thisInt < myText.Length && anotherInt < myChars.Length) {
 				thisString = myText.Substring(thisInt, 1);		//get the current char
 				
 				otherInt = myText[thisInt];				//convert to unicode
@@ -188,7 +188,7 @@ public class SN_2dFont {
 				if(otherInt == 32) {
 					
 					if(space == 0) {
-						space = thisSprite.getSpace();		//if it's not asigned, get it once
+						space = myChars[0].getSpace();		//if it's not asigned, get it once
 					}
 					thisPos.x += space;
 					
@@ -203,7 +203,7 @@ public class SN_2dFont {
 					thisLyr += 1;
 					
 					if(lineheight == 0) {
-						lineheight = thisSprite.getLineHeight();
+						lineheight = myChars[0].getLineHeight();
 					}
 					
 					thisPos.y -= lineheight;
@@ -258,7 +258,8 @@ public class SN_2dFont {
 				thisInt++;
 			}
 			
-			//now we align the text depending on it's size
+			//now we align the text depending on it's size, if it has a char to show
+			if(firstSprite == null) return;
 			if(align == "left") firstSprite.myTransform.position = new Vector3(myPosition.x + firstSprite.scale2d.x / 2 + (firstSprite.myTransform.position.x - smallX), myPosition.y, firstSprite.myTransform.position.z) - new Vector3(240, 160, 0);
 			else if(align == "right") firstSprite.myTransform.position = new Vector3(myPosition.x + firstSprite.scale2d.x / 2 - (bigX -  firstSprite.myTransform.position.x), myPosition.y, firstSprite.myTransform.position.z) - new Vector3(240, 160, 0);
 			else firstSprite.myTransform.position = new Vector3(myPosition.x + firstSprite.scale2d.x / 2 - (bigX - smallX)/2, myPosition.y, firstSprite.myTransform.position.z) - new Vector3(240, 160, 0);

@@ -76,8 +76,8 @@ public class SN_2dFontReader : object
             //for Space
             numMarker = fileContent.IndexOf("xadvance=", lastIndex);
             startPos = numMarker + 9;
-            lastIndex = fileContent.IndexOf("page=", numMarker);
-            thisString = fileContent.Substring(startPos, lastIndex - startPos);
+            numMarker = fileContent.IndexOf("page=", numMarker);
+            thisString = fileContent.Substring(startPos, numMarker - startPos);
             spaceXAdvance = ((int)float.Parse(thisString));
             currentSymbol = 0;
             while(currentSymbol < SymbolsToRead)

@@ -338,9 +338,15 @@ public class SN_2dEngine : MonoBehaviour {
 	
 		s.SetMaterial(ThisMaterial(mat));		//assign the right material / texture
 		s.myAtlas = atlasToRectList[ mat];					//which atlas is assigned to this sprite
+		s.usesAtlas = s.myAtlas != 99;						//no UV's loaded: STATIC SPRITE
 	
+		if(s.usesAtlas) {
 		s.textureWidth = myAtlasRects[s.myAtlas].GetThisWidth();		//set the width
 			s.textureHeight = myAtlasRects[s.myAtlas].GetThisHeight();		//set the height
+		} else {
+			s.textureWidth = myAtlases[mat].mainTexture.width;
+			s.textureHeight = myAtlases[mat].mainTexture.height;
+		}
 			
 	}
 	
@@ -575,8 +581,8 @@ public class SN_2dEngine : MonoBehaviour {
 		shakingDistance = shakingDist;
 		shakingSpeed = camSpeed;
 
-		if(shakingSpeed > 0 && shakingSpeed < 1)
-			shakingSpeed = 1 - shakingSpeed;
+		if(shakingSpeed > 0)
+			shakingSpeed = 1 - Mathf.Clamp01(shakingSpeed);
 
 		camTransform = cam.transform;
 		if(!cameraShaking) camPosition = camTransform.position;

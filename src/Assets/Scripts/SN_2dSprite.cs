@@ -462,10 +462,10 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		else
 		{
 			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
-			localPosition.x = px + currentOffSet.x + worldOffSet.x;
+			localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
-			localPosition.y = py + currentOffSet.y + worldOffSet.y;
+			localPosition.y = py + currentOffSet.y + worldOffSet.y - 160f;
 			myTransform.localPosition = localPosition;
 		}
 		ChangeLayer(layer2d);
@@ -743,7 +743,6 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (fadeReady || forcePlay)
 		{
-			scaleLoopCycles = 0;
 			fadeTimer = (float)0;
 			fadeFrom = from;
 			fadeTo = to;
@@ -1149,7 +1148,6 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			position.y = transform.position.y + currentOffSet.y;
 			transform.position = position;
 			CalculateUVs();
-			Scale2D();
 			currentTile = tile + animationStartingFrom;
 			return;
 		}
@@ -1199,14 +1197,14 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (usesAtlas)
 		{
-			thisRect = (global::UnityEngine.Rect)SN_2dEngine.instance.ReturnRect(myAtlas, currentTile + animationStartingFrom);
+			thisRect = (global::UnityEngine.Rect)SN_2dEngine.instance.ReturnRect(myAtlas, currentTile);
 			global::UnityEngine.Vector3 position = transform.position;
 			position.x = transform.position.x - currentOffSet.x;
 			transform.position = position;
 			position = transform.position;
 			position.y = transform.position.y - currentOffSet.y;
 			transform.position = position;
-			currentOffSet = SN_2dEngine.instance.ReturnOffset(myAtlas, currentTile + animationStartingFrom);
+			currentOffSet = SN_2dEngine.instance.ReturnOffset(myAtlas, currentTile);
 			if (pixelPrecision && thisRect.height % 2f != (float)0)
 			{
 				thisRect.height++;
@@ -1220,7 +1218,6 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			position.y = transform.position.y + currentOffSet.y;
 			transform.position = position;
 			CalculateUVs();
-			currentTile += animationStartingFrom;
 			return;
 		}
 		Scale2D(textureWidth, textureHeight);
@@ -1265,10 +1262,10 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 		else if (flipX && flipY)
 		{
-			myUVS[0] = new global::UnityEngine.Vector2(newRect.x, newRect.y);
-			myUVS[1] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y);
-			myUVS[2] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
-			myUVS[3] = new global::UnityEngine.Vector2(newRect.x, newRect.y - newRect.height);
+			myUVS[1] = new global::UnityEngine.Vector2(newRect.x, newRect.y);
+			myUVS[0] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y);
+			myUVS[3] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
+			myUVS[2] = new global::UnityEngine.Vector2(newRect.x, newRect.y - newRect.height);
 		}
 		else if (flipX && !flipY)
 		{
@@ -1313,10 +1310,10 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 		else if (flipX && flipY)
 		{
-			myUVS[0] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y);
-			myUVS[1] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y);
-			myUVS[2] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
-			myUVS[3] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y - thisRect.height);
+			myUVS[1] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y);
+			myUVS[0] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y);
+			myUVS[3] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
+			myUVS[2] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y - thisRect.height);
 		}
 		else if (flipX && !flipY)
 		{

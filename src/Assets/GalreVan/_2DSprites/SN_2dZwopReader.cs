@@ -70,8 +70,8 @@ public class SN_2dZwopReader {
 		Vector2 tempOffSets = new Vector2(0,0);
 		while (rectNum < unsortedRect.Length){
 			
-			thisRect.x = 1024;
-			thisRect.y = 1024;
+			thisRect.x = float.MaxValue;
+			thisRect.y = float.MaxValue;
 			i=0;
 			while (i < unsortedRect.Length){
 				
@@ -86,8 +86,8 @@ public class SN_2dZwopReader {
 			tileRect[rectNum] = thisRect;
 			offSets[rectNum] = tempOffSets;
 			names[rectNum] = thisString; 
-			unsortedRect[whichi].x = 1024;
-			unsortedRect[whichi].y = 1024;
+			unsortedRect[whichi].x = float.MaxValue;
+			unsortedRect[whichi].y = float.MaxValue;
 			rectNum++;
 		}
 	}
@@ -146,13 +146,13 @@ public class SN_2dZwopReader {
 		
 		case "offsetY":
 			thisInt = line.IndexOf("<real>",0) + 6;
-			unsortedOffSets[currentRect].y = float.Parse(line.Substring(thisInt,line.IndexOf("</real>",0) - thisInt));
+			unsortedOffSets[currentRect].y = float.Parse(line.Substring(thisInt,line.IndexOf("</real>",0) - thisInt), System.Globalization.CultureInfo.InvariantCulture);
 			currentRect ++;
 			break;
 		
 		case "offsetX":
 			thisInt = line.IndexOf("<real>",0) + 6;
-			unsortedOffSets[currentRect].x = float.Parse(line.Substring(thisInt,line.IndexOf("</real>",0) - thisInt));
+			unsortedOffSets[currentRect].x = float.Parse(line.Substring(thisInt,line.IndexOf("</real>",0) - thisInt), System.Globalization.CultureInfo.InvariantCulture);
 			break;
 			
 		default:
