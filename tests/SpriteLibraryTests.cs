@@ -110,6 +110,18 @@ public class SpriteLibraryTests
 	}
 
 	[Fact]
+	public void TheAtlasPlayerStopsAtTheAtlasFirstAndLastFrames()
+	{
+		Play.Start("SN_2dAtlasPlayer");
+		Play.Do("wait 1.2", "left");
+		Assert.Contains("frame 0", Play.Do("look"));
+		SN_2dAtlasPlayer player = (SN_2dAtlasPlayer)Object.FindObjectsOfType(typeof(SN_2dAtlasPlayer))[0];
+		player.NextTile(330);
+		player.NextTile(331);
+		Assert.Contains("frame 330", Play.Do("look"));
+	}
+
+	[Fact]
 	public void TheRetinaStartPutsTheRetinaTexturesOnTheGameMaterials()
 	{
 		Play.Start("SN_SwitchToRetina");

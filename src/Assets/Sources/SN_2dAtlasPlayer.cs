@@ -29,7 +29,7 @@ public class SN_2dAtlasPlayer : MonoBehaviour {
 	}
 	
 	public virtual void  NextTile (int i){
-		mySprite.SetTile(i);
+		if(i >= 0 && SN_2dEngine.instance.ReturnRect(mySprite.myAtlas, i) is Rect) mySprite.SetTile(i);	//only the atlas's frames
 		tiltCount = 0;
 	}
 }
