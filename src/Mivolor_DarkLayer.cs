@@ -27,7 +27,7 @@ public class Mivolor_DarkLayer : MonoBehaviour
 		myRenderer.enabled = true;
 		myGo.animation.Stop();
 		Color layerColor	= myRenderer.material.color;
-		layerColor.a	= (float)171 / 255f;
+		layerColor.a	= 171f / 255f;
 		myRenderer.material.color	= layerColor;
 	}
 	

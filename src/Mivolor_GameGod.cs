@@ -123,13 +123,13 @@ public class Mivolor_GameGod : MonoBehaviour {
 		
 		// For Timer Popup
 		Time.timeScale= 0f;
-		n1= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( -35f, 1f ), (byte)2, "time0", 100 - solTimerPos.position.z, false );
+		n1= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( -35f, 1f ), 2, "time0", 100 - solTimerPos.position.z, false );
 		n1.myTransform.parent= timerPopUp.transform;
-		n2= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( 35f, 1f ), (byte)2, "time0", 100 - solTimerPos.position.z, false );
+		n2= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( 35f, 1f ), 2, "time0", 100 - solTimerPos.position.z, false );
 		n2.myTransform.parent= timerPopUp.transform;
-		n3= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( -70f, 1f ), (byte)2, "time0", 100 - solTimerPos.position.z, false );
+		n3= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( -70f, 1f ), 2, "time0", 100 - solTimerPos.position.z, false );
 		n3.myTransform.parent= timerPopUp.transform;
-		n4= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( 70f, 1f ), (byte)2, "time0", 100 - solTimerPos.position.z, false );
+		n4= SN_2dEngine.instance.CreateSprite( new Vector2( solTimerPos.position.x, solTimerPos.position.y ) + new Vector2( 240f, 160f ) + new Vector2( 70f, 1f ), 2, "time0", 100 - solTimerPos.position.z, false );
 		n4.myTransform.parent= timerPopUp.transform;
 		timerPopupStartPos= timerPopUp.transform.position;
 		HideTimerPopUp();

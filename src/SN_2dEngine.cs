@@ -172,7 +172,7 @@ public class SN_2dEngine : MonoBehaviour {
 					if(thisFile != null) {
 						ft.FontRead(thisFile);	//read this file
 						
-						myFontRects[counter] = new SN_2dFontRectList((Rect[]) ft.myRect, (Vector2[]) ft.myOffset, (int[]) ft.myId, (int[]) ft.myXAdvance, ft.numLineHeight, ft.spaceXAdvance);
+						myFontRects[counter] = new SN_2dFontRectList(ft.myRect, ft.myOffset, ft.myId, ft.myXAdvance, ft.numLineHeight, ft.spaceXAdvance);
 						myFontRects[counter].SetSize((int) ft.mySize.x, (int) ft.mySize.y);
 					}
 				}

@@ -28,9 +28,8 @@ public class SN_2dFontReader : object
     public virtual void FontRead(TextAsset file)
     {
 
-        SN_2dFontReader self = this;
         currentSymbol = 0;
-        self.ReadFile(file);
+        ReadFile(file);
 
     }
     private void ReadFile(TextAsset file)

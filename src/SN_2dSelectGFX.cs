@@ -16,21 +16,15 @@ public class SN_2dSelectGFX : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		int i;
-		i = default(int);
-		bool useRetina = Mivolor_Client.instance.retina;
-		if (useRetina)
+		if (Mivolor_Client.instance.retina)
 		{
-			for(int index=0; (index<materialHolders.Length); index++)
+			for(int i=0; i<materialHolders.Length; i++)
 			{
-				i = index;
-				bool hasHolder = materialHolders[i] != null;
-				if (hasHolder)
+				if (materialHolders[i] != null)
 				{
 					thisName = materialHolders[i].sharedMaterial.name;
 					TextureLookUp("GFX/Retina/");
-					bool hasTexture = theTexture != null;
-					if (hasTexture)
+					if (theTexture != null)
 					{
 						materialHolders[i].sharedMaterial.mainTexture = theTexture;
 					}
@@ -44,11 +38,9 @@ public class SN_2dSelectGFX : MonoBehaviour
 		}
 		else
 		{
-			for(int index=0; (index<materialHolders.Length); index++)
+			for(int i=0; i<materialHolders.Length; i++)
 			{
-				i = index;
-				bool hasHolder = materialHolders[i] != null;
-				if (hasHolder)
+				if (materialHolders[i] != null)
 				{
 					thisName = materialHolders[i].sharedMaterial.name;
 					TextureLookUp("GFX/");

@@ -3,9 +3,9 @@ using UnityEngine;
 using System.Collections;
 
 [Serializable]
-public class SN_2dSprite : global::UnityEngine.MonoBehaviour
+public class SN_2dSprite : MonoBehaviour
 {
-	private float @initialTime;
+	private float initialTime;
 
 	private float finalTime;
 
@@ -27,21 +27,21 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public bool pixelPrecision;
 
-	public global::UnityEngine.Vector2 position2d;
+	public Vector2 position2d;
 
-	public global::UnityEngine.Vector2 scale2d;
+	public Vector2 scale2d;
 
 	public float rotation2d;
 
-	public global::UnityEngine.Transform physicBody;
+	public Transform physicBody;
 
-	public global::UnityEngine.Transform pivotPoint;
+	public Transform pivotPoint;
 
 	private bool hasPivot;
 
-	private global::UnityEngine.Vector3 initialPosPivot;
+	private Vector3 initialPosPivot;
 
-	private global::UnityEngine.Vector3 localPosPivot;
+	private Vector3 localPosPivot;
 
 	private float pivotMagnitude;
 
@@ -59,11 +59,11 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	private float moveTime;
 
-	private global::UnityEngine.Vector2 moveFrom;
+	private Vector2 moveFrom;
 
-	private global::UnityEngine.Vector2 moveTo;
+	private Vector2 moveTo;
 
-	private global::UnityEngine.Vector2 moveDelta;
+	private Vector2 moveDelta;
 
 	private float moveDuration;
 
@@ -91,11 +91,11 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	private float scaleTime;
 
-	private global::UnityEngine.Vector2 scaleFrom;
+	private Vector2 scaleFrom;
 
-	private global::UnityEngine.Vector2 scaleTo;
+	private Vector2 scaleTo;
 
-	private global::UnityEngine.Vector2 scaleDelta;
+	private Vector2 scaleDelta;
 
 	private float scaleDuration;
 
@@ -131,7 +131,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	private bool flipX;
 
-	private global::UnityEngine.Vector2 scalePercent;
+	private Vector2 scalePercent;
 
 	private int animLoopCounter;
 
@@ -217,7 +217,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public int myAtlas;
 
-	private global::UnityEngine.Rect thisRect;
+	private Rect thisRect;
 
 	public bool usesAtlas;
 
@@ -225,31 +225,31 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public float textureHeight;
 
-	private global::UnityEngine.Vector2[] myUVS;
+	private Vector2[] myUVS;
 
 	public int currentTile;
 
-	public global::UnityEngine.Vector2 currentOffSet;
+	public Vector2 currentOffSet;
 
-	public global::UnityEngine.Vector2 worldOffSet;
+	public Vector2 worldOffSet;
 
-	private global::UnityEngine.Mesh spriteMesh;
+	private Mesh spriteMesh;
 
 	private float thisDeltaTime;
 
-	public global::UnityEngine.Transform myTransform;
+	public Transform myTransform;
 
-	public global::UnityEngine.GameObject myGameObject;
+	public GameObject myGameObject;
 
-	public global::UnityEngine.Camera referenceCamera;
+	public Camera referenceCamera;
 
-	public global::UnityEngine.Renderer myRenderer;
+	public Renderer myRenderer;
 
-	private global::UnityEngine.Vector3 lastPosition3d;
+	private Vector3 lastPosition3d;
 
 	public SN_2dSprite[] myChildSprites;
 
-	private global::UnityEngine.Vector2[] myChildPos;
+	private Vector2[] myChildPos;
 
 	private float[] myChildLayer;
 
@@ -265,7 +265,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void Awake()
 	{
-		global::UnityEngine.Camera main = global::UnityEngine.Camera.main;
+		Camera main = Camera.main;
 		myTransform = transform;
 		myGameObject = gameObject;
 		myRenderer = myGameObject.renderer;
@@ -275,9 +275,8 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		defAnimIdle = new int[10];
 		defAnimQueue = new int[10];
 		defAnimTimer = new int[10];
-		myUVS = new global::UnityEngine.Vector2[4];
-		global::UnityEngine.MeshFilter meshFilter = null;
-		meshFilter = (global::UnityEngine.MeshFilter)myGameObject.GetComponent(typeof(global::UnityEngine.MeshFilter));
+		myUVS = new Vector2[4];
+		MeshFilter meshFilter = (MeshFilter)myGameObject.GetComponent(typeof(MeshFilter));
 		spriteMesh = meshFilter.mesh;
 		moveReady = true;
 		rotateReady = true;
@@ -289,7 +288,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		easeOut = 2;
 		moveEase = noEase;
 		lastPosition3d = myTransform.position;
-		scalePercent = new global::UnityEngine.Vector2((float)1, (float)1);
+		scalePercent = new Vector2(1f, 1f);
 		realRotation2d = myTransform.eulerAngles.x;
 		precision = 0.99f;
 	}
@@ -300,11 +299,11 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		myName = thisName;
 	}
 
-	public virtual void SetPivot(global::UnityEngine.Vector3 v)
+	public virtual void SetPivot(Vector3 v)
 	{
 		initialPosPivot = v;
 		hasPivot = true;
-		pivotPoint = new global::UnityEngine.GameObject("Pivot").transform;
+		pivotPoint = new GameObject("Pivot").transform;
 		pivotPoint.position = myTransform.position + initialPosPivot;
 		myTransform.parent = pivotPoint;
 		localPosPivot = myTransform.localPosition;
@@ -325,10 +324,10 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		myTransform.parent = pivotPoint;
 	}
 
-	public virtual void ResetPivot(global::UnityEngine.Vector3 v)
+	public virtual void ResetPivot(Vector3 v)
 	{
 		hasPivot = false;
-		pivotPoint.localPosition = new global::UnityEngine.Vector3((float)0, (float)0, (float)0);
+		pivotPoint.localPosition = new Vector3(0f, 0f, 0f);
 	}
 
 	public virtual void ChangeAtlas(int i, int e)
@@ -353,8 +352,8 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		px = vx;
 		py = vy;
-		position2d = new global::UnityEngine.Vector2(px, py);
-		global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+		position2d = new Vector2(px, py);
+		Vector3 localPosition = myTransform.localPosition;
 		localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 		myTransform.localPosition = localPosition;
 		localPosition = myTransform.localPosition;
@@ -369,8 +368,8 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void ParentPosition2D()
 	{
-		position2d = new global::UnityEngine.Vector2(px, py);
-		global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+		position2d = new Vector2(px, py);
+		Vector3 localPosition = myTransform.localPosition;
 		localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 		myTransform.localPosition = localPosition;
 		localPosition = myTransform.localPosition;
@@ -383,12 +382,12 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void ParentPosition2D(global::UnityEngine.Vector2 v)
+	public virtual void ParentPosition2D(Vector2 v)
 	{
 		px = v.x;
 		py = v.y;
-		position2d = new global::UnityEngine.Vector2(px, py);
-		global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+		position2d = new Vector2(px, py);
+		Vector3 localPosition = myTransform.localPosition;
 		localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 		myTransform.localPosition = localPosition;
 		localPosition = myTransform.localPosition;
@@ -405,16 +404,16 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		px = vx;
 		py = vy;
-		position2d = new global::UnityEngine.Vector2(px, py);
+		position2d = new Vector2(px, py);
 		if (hasPivot)
 		{
-			global::UnityEngine.Vector3 pivotPosition = pivotPoint.localPosition;
+			Vector3 pivotPosition = pivotPoint.localPosition;
 			pivotPosition.x = px + initialPosPivot.x - 240f;
 			pivotPoint.localPosition = pivotPosition;
 			pivotPosition = pivotPoint.localPosition;
 			pivotPosition.y = py + initialPosPivot.y - 160f;
 			pivotPoint.localPosition = pivotPosition;
-			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+			Vector3 localPosition = myTransform.localPosition;
 			localPosition.x = localPosPivot.x + currentOffSet.x + worldOffSet.x;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
@@ -423,7 +422,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+			Vector3 localPosition = myTransform.localPosition;
 			localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
@@ -443,16 +442,16 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void Position2D()
 	{
-		position2d = new global::UnityEngine.Vector2(px, py);
+		position2d = new Vector2(px, py);
 		if (hasPivot)
 		{
-			global::UnityEngine.Vector3 pivotPosition = pivotPoint.localPosition;
+			Vector3 pivotPosition = pivotPoint.localPosition;
 			pivotPosition.x = px + initialPosPivot.x - 240f;
 			pivotPoint.localPosition = pivotPosition;
 			pivotPosition = pivotPoint.localPosition;
 			pivotPosition.y = py + initialPosPivot.y - 160f;
 			pivotPoint.localPosition = pivotPosition;
-			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+			Vector3 localPosition = myTransform.localPosition;
 			localPosition.x = localPosPivot.x + currentOffSet.x + worldOffSet.x;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
@@ -461,7 +460,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+			Vector3 localPosition = myTransform.localPosition;
 			localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
@@ -479,20 +478,20 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void Position2D(global::UnityEngine.Vector2 v)
+	public virtual void Position2D(Vector2 v)
 	{
 		px = v.x;
 		py = v.y;
-		position2d = new global::UnityEngine.Vector2(px, py);
+		position2d = new Vector2(px, py);
 		if (hasPivot)
 		{
-			global::UnityEngine.Vector3 pivotPosition = pivotPoint.localPosition;
+			Vector3 pivotPosition = pivotPoint.localPosition;
 			pivotPosition.x = px + initialPosPivot.x - 240f;
 			pivotPoint.localPosition = pivotPosition;
 			pivotPosition = pivotPoint.localPosition;
 			pivotPosition.y = py + initialPosPivot.y - 160f;
 			pivotPoint.localPosition = pivotPosition;
-			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+			Vector3 localPosition = myTransform.localPosition;
 			localPosition.x = localPosPivot.x + currentOffSet.x + worldOffSet.x;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
@@ -501,7 +500,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			global::UnityEngine.Vector3 localPosition = myTransform.localPosition;
+			Vector3 localPosition = myTransform.localPosition;
 			localPosition.x = px + currentOffSet.x + worldOffSet.x - 240f;
 			myTransform.localPosition = localPosition;
 			localPosition = myTransform.localPosition;
@@ -529,16 +528,16 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		sx = vx * scalePercent.x;
 		sy = vy * scalePercent.y;
-		scale2d = new global::UnityEngine.Vector2(sx, sy);
-		myTransform.localScale = new global::UnityEngine.Vector3(sx, (float)1f, sy);
+		scale2d = new Vector2(sx, sy);
+		myTransform.localScale = new Vector3(sx, 1f, sy);
 	}
 
 	public virtual void Scale2D()
 	{
 		sx *= scalePercent.x;
 		sy *= scalePercent.y;
-		scale2d = new global::UnityEngine.Vector2(sx, sy);
-		myTransform.localScale = new global::UnityEngine.Vector3(sx, (float)1f, sy);
+		scale2d = new Vector2(sx, sy);
+		myTransform.localScale = new Vector3(sx, 1f, sy);
 	}
 
 	public virtual void Rotate2D(float f)
@@ -546,14 +545,14 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		if (hasPivot)
 		{
 			rotation2d = f;
-			pivotPoint.localEulerAngles = new global::UnityEngine.Vector3((float)0, (float)0, 0f - f);
+			pivotPoint.localEulerAngles = new Vector3(0f, 0f, 0f - f);
 			realRotation2d = f;
 		}
 		else
 		{
 			rotation2d = f;
-			myTransform.localEulerAngles = new global::UnityEngine.Vector3((float)90 + f, (float)90, (float)270);
-			realRotation2d = f + (float)90;
+			myTransform.localEulerAngles = new Vector3(90f + f, 90f, 270f);
+			realRotation2d = f + 90f;
 		}
 	}
 
@@ -564,8 +563,8 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			UpdateChildLayers(l);
 		}
 		layer2d = l;
-		global::UnityEngine.Vector3 position = myTransform.position;
-		position.z = (float)100 - l;
+		Vector3 position = myTransform.position;
+		position.z = 100f - l;
 		myTransform.position = position;
 	}
 
@@ -586,15 +585,15 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		parentId = i;
 	}
 
-	public virtual global::System.Collections.IEnumerator MyRoutine()
+	public virtual IEnumerator MyRoutine()
 	{
 		while (RoutineShouldContinue())
 		{
 			routineIsRunning = true;
-			thisDeltaTime = global::UnityEngine.Time.deltaTime;
+			thisDeltaTime = Time.deltaTime;
 			if (animationRunning || animTRunning)
 			{
-				if (!(animTimer <= (float)0) && animTRunning)
+				if (!(animTimer <= 0f) && animTRunning)
 				{
 					animTimer -= thisDeltaTime;
 				}
@@ -637,16 +636,16 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual bool RoutineShouldContinue()
 	{
-		int result;
+		bool result;
 		if (moveReady && fadeReady && scaleReady && rotateReady && !animationRunning && !animTRunning)
 		{
-			result = 0;
+			result = false;
 		}
 		else
 		{
-			result = 1;
+			result = true;
 		}
-		return result != 0;
+		return result;
 	}
 
 	public virtual void SetPrecision(float f)
@@ -659,7 +658,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		staticSprite = true;
 	}
 
-	public virtual void SetPhysicBody(global::UnityEngine.Transform body)
+	public virtual void SetPhysicBody(Transform body)
 	{
 		physicBody = body;
 	}
@@ -689,7 +688,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	public virtual void SetChildrenMax(int i)
 	{
 		myChildSprites = new SN_2dSprite[i];
-		myChildPos = new global::UnityEngine.Vector2[i];
+		myChildPos = new Vector2[i];
 		myChildLayer = new float[i];
 	}
 
@@ -703,7 +702,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		{
 			if (myChildSprites[i] != null)
 			{
-				myChildSprites[i].ParentPosition2D(new global::UnityEngine.Vector2((float)vx, (float)vy) - myChildPos[i]);
+				myChildSprites[i].ParentPosition2D(new Vector2((float)vx, (float)vy) - myChildPos[i]);
 			}
 		}
 	}
@@ -743,13 +742,13 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (fadeReady || forcePlay)
 		{
-			fadeTimer = (float)0;
+			fadeTimer = 0f;
 			fadeFrom = from;
 			fadeTo = to;
 			fadeDelta = from;
-			fadeDuration = (float)1 / duration;
+			fadeDuration = 1f / duration;
 			fadeReady = false;
-			fadeTime = (float)0;
+			fadeTime = 0f;
 			if (!routineIsRunning)
 			{
 				StartCoroutine_Auto(MyRoutine());
@@ -757,19 +756,19 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void ScaleFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration, bool forcePlay)
+	public virtual void ScaleFromTo(Vector2 from, Vector2 to, float duration, bool forcePlay)
 	{
 		if (scaleReady || forcePlay)
 		{
 			scaleLoopCycles = 0;
-			scaleTimer = (float)0;
+			scaleTimer = 0f;
 			scaleFrom = from;
 			scaleTo = to;
 			scaleDelta = from;
-			scaleDuration = (float)1 / duration;
+			scaleDuration = 1f / duration;
 			scalePingPong = false;
 			scaleReady = false;
-			scaleTime = (float)0;
+			scaleTime = 0f;
 			if (!routineIsRunning)
 			{
 				StartCoroutine_Auto(MyRoutine());
@@ -777,19 +776,19 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void ScaleFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration, int loopCycles, bool pingPong, bool forcePlay)
+	public virtual void ScaleFromTo(Vector2 from, Vector2 to, float duration, int loopCycles, bool pingPong, bool forcePlay)
 	{
 		if (scaleReady || forcePlay)
 		{
 			scaleLoopCycles = loopCycles;
-			scaleTimer = (float)0;
+			scaleTimer = 0f;
 			scaleFrom = from;
 			scaleTo = to;
 			scaleDelta = from;
 			scalePingPong = pingPong;
-			scaleDuration = (float)1 / duration;
+			scaleDuration = 1f / duration;
 			scaleReady = false;
-			scaleTime = (float)0;
+			scaleTime = 0f;
 			if (!routineIsRunning)
 			{
 				StartCoroutine_Auto(MyRoutine());
@@ -797,19 +796,19 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void ScaleFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration, bool pingPong, bool forcePlay)
+	public virtual void ScaleFromTo(Vector2 from, Vector2 to, float duration, bool pingPong, bool forcePlay)
 	{
 		if (scaleReady || forcePlay)
 		{
 			scaleLoopCycles = 0;
-			scaleTimer = (float)0;
+			scaleTimer = 0f;
 			scaleFrom = from;
 			scaleTo = to;
 			scaleDelta = from;
 			scalePingPong = pingPong;
-			scaleDuration = (float)1 / duration;
+			scaleDuration = 1f / duration;
 			scaleReady = false;
-			scaleTime = (float)0;
+			scaleTime = 0f;
 			if (!routineIsRunning)
 			{
 				StartCoroutine_Auto(MyRoutine());
@@ -817,7 +816,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void TimedMoveFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration, int looP, bool pingpong, bool forcePlay, int ease, float timer)
+	public virtual void TimedMoveFromTo(Vector2 from, Vector2 to, float duration, int looP, bool pingpong, bool forcePlay, int ease, float timer)
 	{
 		if (moveReady || forcePlay)
 		{
@@ -827,9 +826,9 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			moveDelta = position2d;
 			moveReady = false;
 			movePingPong = pingpong;
-			moveTime = (float)0;
+			moveTime = 0f;
 			moveEase = ease;
-			moveDuration = (float)1 / duration;
+			moveDuration = 1f / duration;
 			moveLoopCycles = looP;
 			if (!routineIsRunning)
 			{
@@ -838,19 +837,19 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void MoveFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration, int looP, bool pingpong, bool forcePlay, int ease)
+	public virtual void MoveFromTo(Vector2 from, Vector2 to, float duration, int looP, bool pingpong, bool forcePlay, int ease)
 	{
 		if (moveReady || forcePlay)
 		{
-			moveTimer = (float)0;
+			moveTimer = 0f;
 			moveFrom = from;
 			moveTo = to;
 			moveDelta = position2d;
 			moveReady = false;
 			movePingPong = pingpong;
-			moveTime = (float)0;
+			moveTime = 0f;
 			moveEase = ease;
-			moveDuration = (float)1 / duration;
+			moveDuration = 1f / duration;
 			moveLoopCycles = looP;
 			if (!routineIsRunning)
 			{
@@ -863,14 +862,14 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (rotateReady || forcePlay)
 		{
-			rotateTimer = (float)0;
+			rotateTimer = 0f;
 			rotateFrom = from;
 			rotateTo = to;
 			rotateDelta = rotateFrom;
 			rotateReady = false;
 			rotatePingPong = pingpong;
-			rotateTime = (float)0;
-			rotateDuration = (float)1 / duration;
+			rotateTime = 0f;
+			rotateDuration = 1f / duration;
 			rotateLoopCycles = looP;
 			if (!routineIsRunning)
 			{
@@ -879,18 +878,18 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void MoveFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration, int looP, bool pingpong, bool forcePlay)
+	public virtual void MoveFromTo(Vector2 from, Vector2 to, float duration, int looP, bool pingpong, bool forcePlay)
 	{
 		if (moveReady || forcePlay)
 		{
-			moveTimer = (float)0;
+			moveTimer = 0f;
 			moveFrom = from;
 			moveTo = to;
 			moveDelta = position2d;
-			moveDuration = (float)1 / duration;
+			moveDuration = 1f / duration;
 			moveReady = false;
 			movePingPong = pingpong;
-			moveTime = (float)0;
+			moveTime = 0f;
 			moveEase = noEase;
 			moveLoopCycles = looP;
 			if (!routineIsRunning)
@@ -900,18 +899,18 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void MoveFromTo(global::UnityEngine.Vector2 from, global::UnityEngine.Vector2 to, float duration)
+	public virtual void MoveFromTo(Vector2 from, Vector2 to, float duration)
 	{
 		if (moveReady)
 		{
-			moveTimer = (float)0;
+			moveTimer = 0f;
 			moveFrom = from;
 			moveTo = to;
 			moveDelta = position2d;
-			moveDuration = (float)1 / duration;
+			moveDuration = 1f / duration;
 			moveReady = false;
 			movePingPong = false;
-			moveTime = (float)0;
+			moveTime = 0f;
 			moveEase = noEase;
 			moveLoopCycles = 0;
 			if (!routineIsRunning)
@@ -921,7 +920,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void MoveTo(global::UnityEngine.Vector2 to, float duration, int looP, bool pingpong, bool forcePlay)
+	public virtual void MoveTo(Vector2 to, float duration, int looP, bool pingpong, bool forcePlay)
 	{
 		MoveFromTo(position2d, to, duration, looP, pingpong, forcePlay);
 	}
@@ -940,23 +939,23 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (!moveReady)
 		{
-			if (!(moveTimer > (float)0))
+			if (!(moveTimer > 0f))
 			{
 				if (moveEase == easeOut)
 				{
-					moveTime += moveDuration * thisDeltaTime * ((float)1 - moveTime);
+					moveTime += moveDuration * thisDeltaTime * (1f - moveTime);
 				}
 				else if (moveEase == easeIn)
 				{
-					moveTime += global::UnityEngine.Mathf.Max(0.01f, moveDuration * thisDeltaTime * moveTime);
+					moveTime += Mathf.Max(0.01f, moveDuration * thisDeltaTime * moveTime);
 				}
 				else
 				{
 					moveTime += moveDuration * thisDeltaTime;
 				}
-				if (moveTime == (float)0)
+				if (moveTime == 0f)
 				{
-					initialTime = global::UnityEngine.Time.realtimeSinceStartup;
+					initialTime = Time.realtimeSinceStartup;
 				}
 				moveDelta = LinearVectorLerp(moveFrom, moveTo, moveTime);
 				Position2D(moveDelta.x, moveDelta.y);
@@ -985,7 +984,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 					{
 						moveLoopCycles--;
 					}
-					moveTime = (float)0;
+					moveTime = 0f;
 				}
 			}
 			else
@@ -997,11 +996,11 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void TweenFade()
 	{
-		if (!fadeReady && !(fadeTimer > (float)0))
+		if (!fadeReady && !(fadeTimer > 0f))
 		{
 			fadeTime += fadeDuration * thisDeltaTime;
 			fadeDelta = LinearFloatLerp(fadeFrom, fadeTo, fadeTime);
-			global::UnityEngine.Color color = myRenderer.material.color;
+			Color color = myRenderer.material.color;
 			color.a = fadeDelta;
 			myRenderer.material.color = color;
 			if (!(fadeTime < 0.99f))
@@ -1021,7 +1020,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void TweenScale()
 	{
-		if (!scaleReady && !(scaleTimer > (float)0))
+		if (!scaleReady && !(scaleTimer > 0f))
 		{
 			scaleTime += scaleDuration * thisDeltaTime;
 			scaleDelta = LinearVectorLerp(scaleFrom, scaleTo, scaleTime);
@@ -1052,7 +1051,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 				{
 					scaleLoopCycles--;
 				}
-				scaleTime = (float)0;
+				scaleTime = 0f;
 			}
 			else
 			{
@@ -1063,7 +1062,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void TweenRotate()
 	{
-		if (!rotateReady && !(rotateTimer > (float)0))
+		if (!rotateReady && !(rotateTimer > 0f))
 		{
 			rotateTime += rotateDuration * thisDeltaTime;
 			rotateDelta = LinearLerp((int)rotateFrom, (int)rotateTo, rotateTime);
@@ -1094,7 +1093,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 				{
 					rotateLoopCycles--;
 				}
-				rotateTime = (float)0;
+				rotateTime = 0f;
 			}
 			else
 			{
@@ -1118,7 +1117,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		scaleReady = true;
 	}
 
-	public virtual void SetMaterial(global::UnityEngine.Material thisMat)
+	public virtual void SetMaterial(Material thisMat)
 	{
 		myRenderer.material = thisMat;
 	}
@@ -1127,15 +1126,15 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (usesAtlas)
 		{
-			thisRect = (global::UnityEngine.Rect)SN_2dEngine.instance.ReturnRect(myAtlas, tile + animationStartingFrom);
-			global::UnityEngine.Vector3 position = transform.position;
+			thisRect = (Rect)SN_2dEngine.instance.ReturnRect(myAtlas, tile + animationStartingFrom);
+			Vector3 position = transform.position;
 			position.x = transform.position.x - currentOffSet.x;
 			transform.position = position;
 			position = transform.position;
 			position.y = transform.position.y - currentOffSet.y;
 			transform.position = position;
 			currentOffSet = SN_2dEngine.instance.ReturnOffset(myAtlas, tile + animationStartingFrom);
-			if (pixelPrecision && thisRect.height % 2f != (float)0)
+			if (pixelPrecision && thisRect.height % 2f != 0f)
 			{
 				thisRect.height++;
 				currentOffSet.y -= 0.5f;
@@ -1165,15 +1164,15 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		if (usesAtlas)
 		{
 			int tile = TileNameToIndex(tname);
-			thisRect = (global::UnityEngine.Rect)SN_2dEngine.instance.ReturnRect(myAtlas, tile + animationStartingFrom);
-			global::UnityEngine.Vector3 position = transform.position;
+			thisRect = (Rect)SN_2dEngine.instance.ReturnRect(myAtlas, tile + animationStartingFrom);
+			Vector3 position = transform.position;
 			position.x = transform.position.x - currentOffSet.x;
 			transform.position = position;
 			position = transform.position;
 			position.y = transform.position.y - currentOffSet.y;
 			transform.position = position;
 			currentOffSet = SN_2dEngine.instance.ReturnOffset(myAtlas, tile + animationStartingFrom);
-			if (pixelPrecision && thisRect.height % 2f != (float)0)
+			if (pixelPrecision && thisRect.height % 2f != 0f)
 			{
 				thisRect.height++;
 				currentOffSet.y -= 0.5f;
@@ -1197,15 +1196,15 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (usesAtlas)
 		{
-			thisRect = (global::UnityEngine.Rect)SN_2dEngine.instance.ReturnRect(myAtlas, currentTile);
-			global::UnityEngine.Vector3 position = transform.position;
+			thisRect = (Rect)SN_2dEngine.instance.ReturnRect(myAtlas, currentTile);
+			Vector3 position = transform.position;
 			position.x = transform.position.x - currentOffSet.x;
 			transform.position = position;
 			position = transform.position;
 			position.y = transform.position.y - currentOffSet.y;
 			transform.position = position;
 			currentOffSet = SN_2dEngine.instance.ReturnOffset(myAtlas, currentTile);
-			if (pixelPrecision && thisRect.height % 2f != (float)0)
+			if (pixelPrecision && thisRect.height % 2f != 0f)
 			{
 				thisRect.height++;
 				currentOffSet.y -= 0.5f;
@@ -1229,14 +1228,14 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		return currentTile;
 	}
 
-	public virtual void CalculateUVs(global::UnityEngine.Rect newRect)
+	public virtual void CalculateUVs(Rect newRect)
 	{
 		if (!usesAtlas)
 		{
-			newRect.width = (float)1;
-			newRect.height = (float)1;
-			newRect.x = (float)0;
-			newRect.y = (float)1;
+			newRect.width = 1f;
+			newRect.height = 1f;
+			newRect.x = 0f;
+			newRect.y = 1f;
 		}
 		else
 		{
@@ -1244,35 +1243,35 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			newRect.width = newRect.width / textureWidth;
 			newRect.y = newRect.y / textureHeight;
 			newRect.height = newRect.height / textureHeight;
-			newRect.y = (float)1 - newRect.y;
+			newRect.y = 1f - newRect.y;
 		}
 		if (!flipX && !flipY)
 		{
-			myUVS[3] = new global::UnityEngine.Vector2(newRect.x, newRect.y);
-			myUVS[2] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y);
-			myUVS[1] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
-			myUVS[0] = new global::UnityEngine.Vector2(newRect.x, newRect.y - newRect.height);
+			myUVS[3] = new Vector2(newRect.x, newRect.y);
+			myUVS[2] = new Vector2(newRect.x + newRect.width, newRect.y);
+			myUVS[1] = new Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
+			myUVS[0] = new Vector2(newRect.x, newRect.y - newRect.height);
 		}
 		else if (!flipX && flipY)
 		{
-			myUVS[0] = new global::UnityEngine.Vector2(newRect.x, newRect.y);
-			myUVS[1] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y);
-			myUVS[2] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
-			myUVS[3] = new global::UnityEngine.Vector2(newRect.x, newRect.y - newRect.height);
+			myUVS[0] = new Vector2(newRect.x, newRect.y);
+			myUVS[1] = new Vector2(newRect.x + newRect.width, newRect.y);
+			myUVS[2] = new Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
+			myUVS[3] = new Vector2(newRect.x, newRect.y - newRect.height);
 		}
 		else if (flipX && flipY)
 		{
-			myUVS[1] = new global::UnityEngine.Vector2(newRect.x, newRect.y);
-			myUVS[0] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y);
-			myUVS[3] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
-			myUVS[2] = new global::UnityEngine.Vector2(newRect.x, newRect.y - newRect.height);
+			myUVS[1] = new Vector2(newRect.x, newRect.y);
+			myUVS[0] = new Vector2(newRect.x + newRect.width, newRect.y);
+			myUVS[3] = new Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
+			myUVS[2] = new Vector2(newRect.x, newRect.y - newRect.height);
 		}
 		else if (flipX && !flipY)
 		{
-			myUVS[2] = new global::UnityEngine.Vector2(newRect.x, newRect.y);
-			myUVS[3] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y);
-			myUVS[0] = new global::UnityEngine.Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
-			myUVS[1] = new global::UnityEngine.Vector2(newRect.x, newRect.y - newRect.height);
+			myUVS[2] = new Vector2(newRect.x, newRect.y);
+			myUVS[3] = new Vector2(newRect.x + newRect.width, newRect.y);
+			myUVS[0] = new Vector2(newRect.x + newRect.width, newRect.y - newRect.height);
+			myUVS[1] = new Vector2(newRect.x, newRect.y - newRect.height);
 		}
 		spriteMesh.uv = myUVS;
 	}
@@ -1281,10 +1280,10 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 	{
 		if (!usesAtlas)
 		{
-			thisRect.width = (float)1;
-			thisRect.height = (float)1;
-			thisRect.x = (float)0;
-			thisRect.y = (float)1;
+			thisRect.width = 1f;
+			thisRect.height = 1f;
+			thisRect.x = 0f;
+			thisRect.y = 1f;
 		}
 		else
 		{
@@ -1292,35 +1291,35 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			thisRect.width = thisRect.width / textureWidth;
 			thisRect.y = thisRect.y / textureHeight;
 			thisRect.height = thisRect.height / textureHeight;
-			thisRect.y = (float)1 - thisRect.y;
+			thisRect.y = 1f - thisRect.y;
 		}
 		if (!flipX && !flipY)
 		{
-			myUVS[3] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y);
-			myUVS[2] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y);
-			myUVS[1] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
-			myUVS[0] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y - thisRect.height);
+			myUVS[3] = new Vector2(thisRect.x, thisRect.y);
+			myUVS[2] = new Vector2(thisRect.x + thisRect.width, thisRect.y);
+			myUVS[1] = new Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
+			myUVS[0] = new Vector2(thisRect.x, thisRect.y - thisRect.height);
 		}
 		else if (!flipX && flipY)
 		{
-			myUVS[0] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y);
-			myUVS[1] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y);
-			myUVS[2] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
-			myUVS[3] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y - thisRect.height);
+			myUVS[0] = new Vector2(thisRect.x, thisRect.y);
+			myUVS[1] = new Vector2(thisRect.x + thisRect.width, thisRect.y);
+			myUVS[2] = new Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
+			myUVS[3] = new Vector2(thisRect.x, thisRect.y - thisRect.height);
 		}
 		else if (flipX && flipY)
 		{
-			myUVS[1] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y);
-			myUVS[0] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y);
-			myUVS[3] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
-			myUVS[2] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y - thisRect.height);
+			myUVS[1] = new Vector2(thisRect.x, thisRect.y);
+			myUVS[0] = new Vector2(thisRect.x + thisRect.width, thisRect.y);
+			myUVS[3] = new Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
+			myUVS[2] = new Vector2(thisRect.x, thisRect.y - thisRect.height);
 		}
 		else if (flipX && !flipY)
 		{
-			myUVS[2] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y);
-			myUVS[3] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y);
-			myUVS[0] = new global::UnityEngine.Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
-			myUVS[1] = new global::UnityEngine.Vector2(thisRect.x, thisRect.y - thisRect.height);
+			myUVS[2] = new Vector2(thisRect.x, thisRect.y);
+			myUVS[3] = new Vector2(thisRect.x + thisRect.width, thisRect.y);
+			myUVS[0] = new Vector2(thisRect.x + thisRect.width, thisRect.y - thisRect.height);
+			myUVS[1] = new Vector2(thisRect.x, thisRect.y - thisRect.height);
 		}
 		spriteMesh.uv = myUVS;
 	}
@@ -1333,7 +1332,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void ScalePercent(float xPer, float yPer)
 	{
-		scalePercent = new global::UnityEngine.Vector2(xPer, yPer);
+		scalePercent = new Vector2(xPer, yPer);
 	}
 
 	public virtual void SetMaxFramesPerAnimation(int i)
@@ -1363,8 +1362,8 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			animLayer = 0;
 			animLoopCounter = 0;
 			animLoopCycles = loopCycles;
-			animTime = (float)0;
-			animFPS = (float)1 / fps;
+			animTime = 0f;
+			animFPS = 1f / fps;
 			InstantiateArrayAs(defArray, defAnim);
 			defAnimLength = defArrayLength;
 			animCurrent = defArray[0];
@@ -1393,12 +1392,12 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			{
 				SetTile(animCurrent);
 			}
-			if (!(animTime < (float)1))
+			if (!(animTime < 1f))
 			{
 				shouldStop = true;
 			}
 		}
-		else if (!(animTime < (float)1))
+		else if (!(animTime < 1f))
 		{
 			animCurrent = defAnim[defAnimLength - 1];
 			SetTile(animCurrent);
@@ -1410,11 +1409,11 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 			{
 				animLoopCycles--;
 			}
-			animTime = (float)0;
+			animTime = 0f;
 		}
 		else
 		{
-			animCurrent = defAnim[(int)global::UnityEngine.Mathf.Floor(animDelta)];
+			animCurrent = defAnim[(int)Mathf.Floor(animDelta)];
 			if (animCurrent != currentTile)
 			{
 				SetTile(animCurrent);
@@ -1438,8 +1437,8 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		animLenght = 0;
 		animLoopCycles = 0;
 		animLoopCounter = 0;
-		animTime = (float)0;
-		animFPS = (float)0;
+		animTime = 0f;
+		animFPS = 0f;
 		currentAnimLayer = 0;
 		animStart = 0;
 		animEnd = 0;
@@ -1502,7 +1501,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void StartAnimation(int start, int end, float fps, int loopCycles, bool forcePlay)
 	{
-		animTimer = (float)0;
+		animTimer = 0f;
 		animLayer = 3;
 		defAnimLength = DefineAnimationArray(defAnim, start, end);
 		RunAnimation(defAnim, defAnimLength, fps, loopCycles, forcePlay);
@@ -1563,7 +1562,7 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 
 	public virtual void StartDefinedAnimation(int[] defArray, float fps, int loopCycles, bool forcePlay)
 	{
-		animTimer = (float)0;
+		animTimer = 0f;
 		animLayer = 3;
 		defAnimLength = InstantiateArrayAs(defArray, defAnim);
 		RunAnimation(defAnim, defAnimLength, fps, loopCycles, forcePlay);
@@ -1646,14 +1645,14 @@ public class SN_2dSprite : global::UnityEngine.MonoBehaviour
 		animationStartingFrom = i;
 	}
 
-	public virtual global::UnityEngine.Vector2 LinearVectorLerp(global::UnityEngine.Vector2 v1, global::UnityEngine.Vector2 v2, float howMuch)
+	public virtual Vector2 LinearVectorLerp(Vector2 v1, Vector2 v2, float howMuch)
 	{
-		return new global::UnityEngine.Vector2(v1.x + (v2.x - v1.x) * howMuch, v1.y + (v2.y - v1.y) * howMuch);
+		return new Vector2(v1.x + (v2.x - v1.x) * howMuch, v1.y + (v2.y - v1.y) * howMuch);
 	}
 
-	public virtual global::UnityEngine.Vector2 LinearVectorLerpa(global::UnityEngine.Vector2 v1, global::UnityEngine.Vector2 v2, float howMuch, int ease)
+	public virtual Vector2 LinearVectorLerpa(Vector2 v1, Vector2 v2, float howMuch, int ease)
 	{
-		return new global::UnityEngine.Vector2(v1.x + (v2.x - v1.x) * howMuch, v1.y + (v2.y - v1.y) * howMuch);
+		return new Vector2(v1.x + (v2.x - v1.x) * howMuch, v1.y + (v2.y - v1.y) * howMuch);
 	}
 
 	public virtual float LinearLerp(int v1, int v2, float howMuch)
