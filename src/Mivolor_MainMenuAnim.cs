@@ -39,7 +39,7 @@ public class Mivolor_MainMenuAnim : MonoBehaviour
 	private int menuState;
 	private int play = 1;
 	private int scores = 2;
-	private int credits = 3;
+	private int store = 3;
 	private int coverFlowBut = 4;
 	private int levelArrow = 5;
 	private int music = 6;
@@ -599,7 +599,7 @@ public class Mivolor_MainMenuAnim : MonoBehaviour
 			PlaySound();
 			myClient.NextScene("Mivolor_Credits");
 		}
-		else if (i == credits)
+		else if (i == store)
 		{
 			PlaySound();
 			Application.OpenURL("http://store.example/app/id0000000");

@@ -37,10 +37,9 @@ public class Mivolor_Pickable : MonoBehaviour
 			timeCounter += Time.deltaTime;
 		};
 		{
-			int switchVariable2 = who;
-			if (switchVariable2 == twin) {
+			if (who == twin) {
 				StartCoroutine_Auto(PickAnim(picked));
-			} else if (switchVariable2 == boxx) {
+			} else if (who == boxx) {
 				StartCoroutine_Auto(PickAnim(dodge));
 			}
 		}

@@ -39,8 +39,7 @@ public class Mivolor_Power : Mivolor_Pickable
 	public override IEnumerator PickAnim (int anim)
 	{
 		{
-			int switchVariable1 = anim;
-			if (switchVariable1 == idle) {
+			if (anim == idle) {
 				if (starPos == new Vector2(0, 0))
 				{
 					starPos = mySprite.position2d;
@@ -52,7 +51,7 @@ public class Mivolor_Power : Mivolor_Pickable
 				mySprite.MoveFromTo(starPos, (starPos - new Vector2(0, 5)), 4, -1, true, true);
 				mySprite.ScaleFromTo(new Vector2(starSize.x * 1.1f, starSize.y / 1.1f), new Vector2(starSize.x / 1.1f, starSize.y * 1.1f), 2, -1, true, true);
 				myShadow.ScaleFromTo(shadowSize, new Vector2(shadowSize.x * 1.2f, shadowSize.y * 1.2f), 4, -1, true, true);
-			} else if (switchVariable1 == picked) {
+			} else if (anim == picked) {
 				mySprite.ChangeLayer(myShadow.layer2d);
 				pickedUp = true;
 				myCollider.active = false;

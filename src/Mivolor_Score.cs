@@ -212,8 +212,8 @@ public class Mivolor_Score : MonoBehaviour
 		if (temptStar < starsPicked)
 		{
 			Mivolor_Client.instance.SaveStatus(Mivolor_Client.instance.currentTheme + "_stars_level_" + level, string.Empty + starsPicked);
-			int theme = Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_stars_theme_" + Mivolor_Client.instance.currentTheme);
-			Mivolor_Client.instance.SaveStatus(Mivolor_Client.instance.currentTheme + "_stars_theme_" + Mivolor_Client.instance.currentTheme, string.Empty + ((theme - temptStar) + starsPicked));
+			int themeStars = Mivolor_Client.instance.GetStatusInt(Mivolor_Client.instance.currentTheme + "_stars_theme_" + Mivolor_Client.instance.currentTheme);
+			Mivolor_Client.instance.SaveStatus(Mivolor_Client.instance.currentTheme + "_stars_theme_" + Mivolor_Client.instance.currentTheme, string.Empty + ((themeStars - temptStar) + starsPicked));
 		}
 		if (Mivolor_Client.instance.GetStatusInt("last_level_pack_" + Mivolor_Client.instance.currentTheme) < (level + 1))
 		{

@@ -1476,7 +1476,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 				fireShadow.Position2D(fireTwin.position2d);
 				fireTwin.EnableChildSprite();
 				fireTwin.IDLEDefinedAnimation(fireIdle, 63);
-				if(fireMoveArray[goToFloor] != 0){
+				if(fireMoveArray[goToFloor] != nothing){
 					fireShadow.Position2D(fireTwin.position2d);
 					fireShadow.SetTile();
 					fireShadow.ScaleFromTo(new Vector2(0,0), fireShadow.scale2d, 2,0,false,true);
@@ -1602,8 +1602,8 @@ public class Mivolor_TwinController : MonoBehaviour {
 			fireTwinPower = null;}
 		DetectWorld();
 		if(thisTwin == 0 || thisTwin == 99){
-		int _temp = iceMoveArray[goToFloor];
-		if(_temp == nothing){
+		int iceFloorType = iceMoveArray[goToFloor];
+		if(iceFloorType == nothing){
 				if(iceTwin.TweenMoveEnded() && lastAnimIce != fall){
 					BoxesRoutine(true);
 					StartCoroutine(IceAnim(fall));
@@ -1627,7 +1627,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 					audio2d.PlaySound(18);//wow
 				}
 		}
-		else if(_temp == icefinal){
+		else if(iceFloorType == icefinal){
 			if(fireMoveArray[goToFloor] == firefinal){
 				if(viewingSolution){
 					undo.StartCoroutine(undo.RestartLevel());
@@ -1645,26 +1645,26 @@ public class Mivolor_TwinController : MonoBehaviour {
 				}
 			}
 		}
-		else if(_temp == breakable){
+		else if(iceFloorType == breakable){
 				if(iceAutoMove == empty)
 				iceAutoMove = shakeIdle;
 		}
-		else if(_temp == sliderUp){
+		else if(iceFloorType == sliderUp){
 				StartCoroutine(IceSlide(goUp));
 		}
-		else if(_temp == sliderLeft){
+		else if(iceFloorType == sliderLeft){
 				StartCoroutine(IceSlide(goLeft));
 		}
-		else if(_temp == sliderRight){
+		else if(iceFloorType == sliderRight){
 				StartCoroutine(IceSlide(goRight));
 		}
-		else if(_temp == sliderDown){
+		else if(iceFloorType == sliderDown){
 				StartCoroutine(IceSlide(goDown));
 		}
 		}
 		if(thisTwin == 1 || thisTwin == 99){
-		int _temp2 = fireMoveArray[goToFloor];
-		if(_temp2 == nothing){
+		int fireFloorType = fireMoveArray[goToFloor];
+		if(fireFloorType == nothing){
 				if(fireTwin.TweenMoveEnded() && lastAnimFire != fall && !fireHasPower){
 					BoxesRoutine(true);
 					StartCoroutine(FireAnim(fall));
@@ -1686,7 +1686,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 					audio2d.PlaySound(18);//wow
 				}
 		}
-		else if(_temp2 == firefinal){
+		else if(fireFloorType == firefinal){
 			if(iceMoveArray[goToFloor] == icefinal){
 				if(viewingSolution){
 					undo.StartCoroutine(undo.RestartLevel());
@@ -1703,20 +1703,20 @@ public class Mivolor_TwinController : MonoBehaviour {
 				}
 			}
 		}
-		else if(_temp2 == breakable){
+		else if(fireFloorType == breakable){
 			if(fireAutoMove == empty)
 				fireAutoMove = shakeIdle;
 		}
-		else if(_temp2 == sliderUp){
+		else if(fireFloorType == sliderUp){
 				FireSlide(goUp);
 		}
-		else if(_temp2 == sliderLeft){
+		else if(fireFloorType == sliderLeft){
 				FireSlide(goLeft);
 		}
-		else if(_temp2 == sliderRight){
+		else if(fireFloorType == sliderRight){
 				FireSlide(goRight);
 		}
-		else if(_temp2 == sliderDown){
+		else if(fireFloorType == sliderDown){
 				FireSlide(goDown);
 		}
 		}
@@ -2221,10 +2221,10 @@ public class Mivolor_TwinController : MonoBehaviour {
 		}
 	}
 	public virtual bool CheckIfBoxesAreStopped(){
-		bool isFalse = true;
+		bool isTrue = true;
 		counter = 0;
 		bool yey = true;
-		for(; counter < boxes.Length && yey == isFalse; counter++){
+		for(; counter < boxes.Length && yey == isTrue; counter++){
 			yey =  boxes[counter].BoxIsNotMoving(1);
 			if(!yey){yey = false;}
 		}
@@ -2265,7 +2265,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 					counter = 200;
 				}
 			}
-			starInstance.StartCoroutine(((Mivolor_Pickable)starInstance).Picked(0,thisTime));
+			starInstance.StartCoroutine(starInstance.Picked(0,thisTime));
 		}
 		else if(typeOf == power){
 			Physics.Raycast (twinPosition, TheVectorFor(move), out hitInfo, 52, 1 << 13);
@@ -2277,7 +2277,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 					counter = 200;
 				}
 			}
-			powerInstance.StartCoroutine(((Mivolor_Pickable)powerInstance).Picked(0,thisTime));
+			powerInstance.StartCoroutine(powerInstance.Picked(0,thisTime));
 			if(twinPosition == fireCollider.position){
 				firePickedPower = true;
 			}
@@ -2346,7 +2346,7 @@ public class Mivolor_TwinController : MonoBehaviour {
 				StartCoroutine(FireAnim(move));
 			}
 			fireMoveArray[goToFloor] = CheckDirection (fireCollider.position, goToFloor, iceLayer);
-			if(fireMoveArray[goToFloor] == 0)
+			if(fireMoveArray[goToFloor] == nothing)
 			fireShadow.ScaleFromTo(fireShadow.scale2d, new Vector2(0,0), 2, 0, false, true);
 			timeCounter = 0;
 			while(!(firePowerCounter >= 1) && timeCounter < twinSpeed/2.3f){

@@ -73,26 +73,26 @@ public class Mivolor_Undo : MonoBehaviour
 		this.undoButtonFrame.myTransform.parent = Camera.main.transform;
 		this.undoButton.myTransform.parent = Camera.main.transform;
 		this.gameGod.AddButton(this.undoButton, this.undoButton.buttonCollider.transform);
-		SN_2dSprite pausediconic;
+		SN_2dSprite pauseButtonFrame;
 		if (Mivolor_Client.instance.iPad)
 		{
-			pausediconic = SN_2dEngine.instance.CreateSprite(new Vector2(8f,320f), 2, 0, 98f, false);
+			pauseButtonFrame = SN_2dEngine.instance.CreateSprite(new Vector2(8f,320f), 2, 0, 98f, false);
 			this.pauseButton = SN_2dEngine.instance.CreateSpriteButton(new Vector2(16f,320f), 2, 4, (98f+1f), 1f);
 		}
 		else
 		{
-			pausediconic = SN_2dEngine.instance.CreateSprite(new Vector2(24f,288f), 2, 0, 98f, false);
+			pauseButtonFrame = SN_2dEngine.instance.CreateSprite(new Vector2(24f,288f), 2, 0, 98f, false);
 			this.pauseButton = SN_2dEngine.instance.CreateSpriteButton(new Vector2(32f,288f), 2, 4, (98f+1f), 1f);
 		}
-		pausediconic.Flip(true, false);
-		pausediconic.SetTile();
+		pauseButtonFrame.Flip(true, false);
+		pauseButtonFrame.SetTile();
 		this.pauseButton.ClickAnimation(5, 5, 0.5f, 0);
 		this.pauseButton.UnclickAnimation(4, 4, 0.5f, 0);
 		this.pauseButton.ButtonName("PauseButton");
 		this.pauseButton.buttonIndex = 2;
 		this.pauseButton.ColliderMultiply(1.5f, 1.5f);
 		this.pauseButton.SetColliderZDepth();
-		pausediconic.myTransform.parent = Camera.main.transform;
+		pauseButtonFrame.myTransform.parent = Camera.main.transform;
 		this.pauseButton.myTransform.parent = Camera.main.transform;
 		this.canPause = false;
 		this.pauseButton.buttonCollider.active = false;
@@ -153,7 +153,6 @@ public class Mivolor_Undo : MonoBehaviour
 	}
 	public virtual IEnumerator RestartLevel()
 	{
-		const bool active = true;
 		if (!this.twinController.gameOver)
 		{
 			SN_2dAudio.instance.PlaySound(2);
@@ -191,7 +190,7 @@ public class Mivolor_Undo : MonoBehaviour
 			this.counter = 0f;
 			for (; this.counter < this.stars.Length; this.counter++)
 			{
-				if (this.stars[(int)counter].pickedUp == active)
+				if (this.stars[(int)counter].pickedUp)
 				{
 					if (!this.thisUndo.starPicked[(int)counter])
 					{
@@ -202,7 +201,7 @@ public class Mivolor_Undo : MonoBehaviour
 			this.counter = 0f;
 			for (; this.counter < this.powers.Length; this.counter++)
 			{
-				if (this.powers[(int)counter].pickedUp == active)
+				if (this.powers[(int)counter].pickedUp)
 				{
 					if (!this.thisUndo.powerPicked[(int)counter])
 					{
@@ -286,7 +285,6 @@ public class Mivolor_Undo : MonoBehaviour
 	}
 	public virtual IEnumerator UndoMove()
 	{
-		const bool active = true;
 		this.thisUndo = this.undoSteps[0];
 		if (this.twinController.twinsCanMove && !this.twinController.gameOver && !this.twinController.iceTransforming && !this.twinController.fireTransforming && !this.undoDisabled)
 		{
@@ -347,7 +345,7 @@ public class Mivolor_Undo : MonoBehaviour
 			this.counter = 0f;
 			for (; this.counter < this.stars.Length; this.counter++)
 			{
-				if (this.stars[(int)counter].pickedUp == active)
+				if (this.stars[(int)counter].pickedUp)
 				{
 					if (!this.thisUndo.starPicked[(int)counter])
 					{
@@ -358,7 +356,7 @@ public class Mivolor_Undo : MonoBehaviour
 			this.counter = 0f;
 			for (; this.counter < this.powers.Length; this.counter++)
 			{
-				if (this.powers[(int)counter].pickedUp == active)
+				if (this.powers[(int)counter].pickedUp)
 				{
 					if (!this.thisUndo.powerPicked[(int)counter])
 					{
