@@ -1,6 +1,5 @@
 // Stand-in for the Crystal social SDK's Unity component (CrystalUnityBasic): each call is recorded
 // and printed; nobody is signed in and nothing is sold.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class CrystalUnityBasic : MonoBehaviour
@@ -10,12 +9,9 @@ public class CrystalUnityBasic : MonoBehaviour
 	public enum ActivatePullTabUiType { ShowOffers_MainMenu, LEVEL_COMPLETE }
 
 	public AudioSource menuMusic;
-	public bool signedIn;
-	public readonly List<string> calls = new List<string>();
 
 	void Record(string call)
 	{
-		calls.Add(call);
 		EngineHost.Log("crystal " + call);
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript runtime (Boo.Lang, Boo.Lang.Runtime, UnityScript.Lang): the
-// namespaces the converted scripts import, and the empty routine they return.
+// namespaces the game's scripts import, and the empty routine they return.
 using System.Collections;
 
 // a namespace only exists where it holds a type: these two hold nothing the scripts call

@@ -227,7 +227,7 @@ namespace UnityEngine
 					Vector3[] box = c.Bounds;
 					if (!Enter(ray, box[0], box[1], out t) || t > distance || t >= best) continue;
 					best = t;
-					hit = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+					hit = new RaycastHit { collider = c };
 				}
 			}
 			return hit.collider != null;

@@ -153,7 +153,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 160;
 
 		public static Camera main { get { return (Camera)FindObjectsOfType(typeof(Camera)).FirstOrDefault(c => ((Camera)c).enabled); } }
@@ -176,7 +175,7 @@ namespace UnityEngine
 		internal override void CopyFrom(Component source)
 		{
 			Camera c = (Camera)source;
-			enabled = c.enabled; orthographic = c.orthographic; orthographicSize = c.orthographicSize;
+			enabled = c.enabled; orthographicSize = c.orthographicSize;
 		}
 	}
 

@@ -146,7 +146,6 @@ namespace UnityEngine
 		public Collider collider { get { return gameObject.collider; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string className) { return gameObject.GetComponent(className); }
-		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
 
 		// the stand-in's own state that Instantiate copies; game scripts' public fields are copied by the cloner
@@ -187,7 +186,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { foreach (Coroutine c in routines) c.done = true; routines.Clear(); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -213,19 +212,7 @@ namespace UnityEngine
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		public void DetachChildren() { foreach (Transform child in children.ToArray()) child.parent = null; }
-
-		public Transform Find(string childName)
-		{
-			Transform t = this;
-			foreach (string part in childName.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.gameObject.name == part && !c.destroyed);
-				if (t == null) return null;
-			}
-			return t;
-		}
 
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
