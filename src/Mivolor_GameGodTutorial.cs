@@ -420,7 +420,7 @@ public class Mivolor_GameGodTutorial : MonoBehaviour
 	public virtual void LateUpdate ()
 	{
 		
-		if (thisThumb.enabled == true)	thisThumb.enabled = false;
+		if (thisThumb.enabled)	thisThumb.enabled = false;
 		
 	}
 	

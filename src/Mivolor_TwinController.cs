@@ -2221,10 +2221,9 @@ public class Mivolor_TwinController : MonoBehaviour {
 		}
 	}
 	public virtual bool CheckIfBoxesAreStopped(){
-		bool isTrue = true;
 		counter = 0;
 		bool yey = true;
-		for(; counter < boxes.Length && yey == isTrue; counter++){
+		for(; counter < boxes.Length && yey; counter++){
 			yey =  boxes[counter].BoxIsNotMoving(1);
 			if(!yey){yey = false;}
 		}
